@@ -15,7 +15,6 @@ using ProEdit2.Columns;
 using ProEdit2.Design;
 using ProEdit2.Util.HtmlParser;
 using ProEdit2.Collections;
-using ProEdit2.Util.DB;
 using System.Web.UI.HtmlControls;
 using ProEdit2.Util;
 using ProEdit2.Util.HTML;
@@ -27,7 +26,7 @@ namespace ProEdit2
 	public class Editor : Control, IPostBackEventHandler
 	{
 		internal string DebugString;
-		internal DateTime TimeToLive;
+		internal System.DateTime TimeToLive;
 
 		#region Events
 
@@ -441,7 +440,7 @@ namespace ProEdit2
 		{
 			get
 			{
-				if(_PagerType == PagerTypes.Default)
+				if(_PagerType == PagerTypes.Undefined)
 				{
 					string right = Config.Get("NfPagerType", "STANDARD").ToUpper();
 
@@ -847,7 +846,7 @@ namespace ProEdit2
 		}
 
 
-		private string _Where;
+		private string _Where = "";
 		[Bindable(true), DefaultValue(""), Category("Layout")] 
 		public string Where
 		{
@@ -1107,7 +1106,7 @@ namespace ProEdit2
 		{
 			get
 			{
-				if(_SearchBox == Positions.Default)
+				if(_SearchBox == Positions.Undefined)
 				{
 					string s = Config.Get("NfSearchBox", "").ToUpper();
 
@@ -1647,7 +1646,7 @@ namespace ProEdit2
                 if (!Row.StartsWith("heading")) NewRows = NewRows + '\b' + Row;
             }
 
-            return NewRows.Split('\b');
+            return NewRows.Split(new char[] { '\b' }, StringSplitOptions.RemoveEmptyEntries);
             
         }
 
@@ -1778,7 +1777,7 @@ namespace ProEdit2
 				__onDone(this);
 		}
 
-		protected override void Render(HtmlTextWriter writer)
+		protected override void Render(System.Web.UI.HtmlTextWriter writer)
 		{
 			if(RequiredProEdit != null) // Is child
 				if(RequiredProEdit.Mode == Modes.List || RequiredProEdit.CurrentID == null)
@@ -1809,7 +1808,12 @@ namespace ProEdit2
 		/// 
 		public Editor()
 		{
-			TimeToLive = new DateTime(2005, 8, 30); 
+			TimeToLive = new System.DateTime(2005, 8, 30); 
+			Tables = new Collections.TableCollection();
+			DefaultTable = new Table(this);
+			_Errors = new ErrorCollection(this, ErrorStyles.ProEdit);
+			ErrorPanel = new System.Web.UI.WebControls.Panel();
+			DesignRender = new ProEdit2.Design.DesignRender(this);
 		}
 	}		
 }

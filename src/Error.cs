@@ -72,8 +72,8 @@ namespace ProEdit2
 			msg.Text = "" + Message + "<br>";
 
 			// ColumnLeft and ColumnTop insert at index 0, so when several are rendered the last
-			// one ends up first; any other style, ProEdit among them, adds nothing.
-			if(ErrorStyle==ErrorStyles.Undefined)
+			// one ends up first; ProEdit, the default style, adds the message at the end.
+			if(ErrorStyle==ErrorStyles.ProEdit)
 				Parent.Controls.Add(msg);
 			else if(ErrorStyles.ColumnLeft==this.ErrorStyle)
 				Parent.Controls.AddAt(0,msg);

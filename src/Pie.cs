@@ -78,7 +78,7 @@ namespace ProEdit2
 					Controls.Add(new LiteralControl("Could not find required editor!"));
 				else
 				{
-					if( ed.Mode != EDITOR_MODE.View )
+					if( ed.Mode != Modes.List )
 						return;
 
 					string Values = "";

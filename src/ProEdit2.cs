@@ -562,6 +562,8 @@ Bottom=3 };
 }
 namespace ProEdit2.Util.ByteFX.Data.MySqlClient
 {
+	using MySqlConnector;
+
 	#region General stuff
 
 	/// <summary>	

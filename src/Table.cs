@@ -488,7 +488,7 @@ namespace ProEdit2
 		// Reads posted values at most once, and only in Edit mode when a row exists.
 		if(GotPostBackData) return;
 			GotPostBackData = true;
-			if(ParentEditor.Mode == Modes.View) return;
+			if(ParentEditor.Mode == Modes.List) return;
 
 			ParentEditor.Page.Trace.Warn(ParentEditor.UniqueID + " : Start GetPostBackData();");
 
@@ -799,7 +799,7 @@ namespace ProEdit2
 				if(ParentEditor.DefaultTable == this)
 				{
 					// if edit
-					if(ParentEditor.LastMode == Modes.View && ParentEditor.Mode == Modes.Edit)
+					if(ParentEditor.LastMode == Modes.List && ParentEditor.Mode == Modes.Edit)
 					{ // load state
 						ParentEditor.Page.Trace.Warn(ParentEditor.UniqueID + " : Start loadstate();");
 						for(int i=0; i<Rows[0].Columns.Count; i++)

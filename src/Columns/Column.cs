@@ -3,7 +3,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.ComponentModel;
 using ProEdit2.DB;
-using ProEdit2.UI;
 using System.Resources;
 
 namespace ProEdit2.Columns

@@ -141,7 +141,7 @@ namespace ProEdit2.Columns
 			#endregion
 
 			#region PieChart
-			if (ChartType == ChartTypes.Pie)
+			if (ChartType == ChartTypes.PieChart)
 			{
 				string sValues = "";
 				string sNames = "";
@@ -445,7 +445,7 @@ namespace ProEdit2.Columns
 		#region SetupCalendar
 		private void SetupCalendar(ProEdit2.Design.HtmlTextWriter writer)
 		{
-			ProEdit2.Util.Calendar cal = new ProEdit2.Util.Calendar(this.FormElementName, this.FormElementName + "_trigger");
+			ProEdit2.Calendar cal = new ProEdit2.Calendar(this.FormElementName, this.FormElementName + "_trigger");
 			writer.Write(cal);
 		}
 		#endregion
@@ -873,7 +873,7 @@ namespace ProEdit2.Columns
 				else
 				{
 					string strValue = this.ValueID;
-					if (Type == ForeignkeyTypes.SelectBox)
+					if (Type == ForeignkeyTypes.Select)
 					{
 						string sOnSelect = "";
 						if (this.AutoPostback)
@@ -921,7 +921,7 @@ namespace ProEdit2.Columns
 				this.Value = "";
 			strValue = this.Value;
 
-			if (this.Editor.Mode == EditorModes.ListMode && LinkField)
+			if (this.Editor.Mode == Modes.List && LinkField)
 			{
 				string d = this.Editor.Page.GetPostBackClientEvent(this.Editor, "RecordClick" + '\x0008' + this.Name + '\x0008' + this.Row.GetPrimarykeysInitialValues());
 				strValue = "<a href=\"#\" onClick=\"" + d + ";return false;\">" + strValue + "</a>";

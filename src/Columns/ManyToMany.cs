@@ -14,7 +14,7 @@ namespace ProEdit2.Columns
 		public	string MiddlePK;
 		public	string MiddleFK;
 		public	ManyToManyTypes Type;
-		internal	Table _Table;
+		internal	ProEdit2.Table _Table;
 		public		string Table
 		{
 			get
@@ -114,14 +114,14 @@ namespace ProEdit2.Columns
 			Name = columnName;
 			this.IsInDB =false;
 			this.Type = ManyToManyTypes.Checkboxes;
-			this._Table = new Table(this.Editor);
+			this._Table = new ProEdit2.Table(this.Editor);
 			this.Editor.Tables.Add(this._Table);
 		}
 		public ManyToMany()
 		{
 			this.IsInDB = false;
 			this.Type = ManyToManyTypes.Checkboxes;
-			this._Table = new Table();
+			this._Table = new ProEdit2.Table();
 			this._Table.GetForeignKeys = false;
 			this._Table.ConnectionString = "";
 		}
@@ -130,7 +130,7 @@ namespace ProEdit2.Columns
 			string Heigth = "5";
 			if (this.Height  != Unit.Empty)  Heigth = this.Height.Value.ToString();
 			string Html = "";
-			if (this.Type == ManyToManyTypes.SingleSelect )
+			if (this.Type == ManyToManyTypes.Multiselect )
 			{
 				Html+="<select size=" + Heigth + " multiple class=\"nfEditField\" name=\"" + this.FormElementName + "\">";
 			}
@@ -141,12 +141,12 @@ namespace ProEdit2.Columns
 			{
 				string Selected = "";
 				if (this.Items[c].Checked == true)
-					if (this.Type == ManyToManyTypes.SingleSelect )
+					if (this.Type == ManyToManyTypes.Multiselect )
 						Selected = "SELECTED ";
 					else
 						Selected = "CHECKED ";
 
-				if (this.Type == ManyToManyTypes.SingleSelect )
+				if (this.Type == ManyToManyTypes.Multiselect )
 				{
 					Html+="<option " + Selected + "value=\"" + Items[c].ID + "\">" + Items[c].Value;
 				}
@@ -159,7 +159,7 @@ namespace ProEdit2.Columns
 					Html+="</a>";
 				}
 			}
-			if (this.Type == ManyToManyTypes.SingleSelect ) Html+="</select>";
+			if (this.Type == ManyToManyTypes.Multiselect ) Html+="</select>";
 			writer.Write(Html);
 		}
 		internal	override void RenderList(ProEdit2.Design.HtmlTextWriter writer)

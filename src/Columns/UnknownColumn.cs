@@ -1,6 +1,5 @@
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using ProEdit2.UI;
 
 namespace ProEdit2.Columns
 {

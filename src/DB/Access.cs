@@ -701,7 +701,6 @@ namespace ProEdit2.DB
 			if(table != table.ParentEditor.DefaultTable || table.ParentEditor.CurrentID == null)
 				if(table.OrderBy != null)
 					if(table.OrderBy != "")
-						if(table.ParentEditor.Mode == Modes.Edit)	
 							selectStatement 	+= " ORDER BY " + table.OrderBy;
 	
 			table.ParentEditor.DebugString += "<b>Access.GetData</b> - " + selectStatement + "<br>";
@@ -721,7 +720,7 @@ namespace ProEdit2.DB
 				if(table == table.ParentEditor.DefaultTable)
 					if(table.ParentEditor.PageLength > 0)
 						if(table.ParentEditor.PageNumber > 1)
-							if(table.ParentEditor.Mode == Modes.Edit)
+							if(table.ParentEditor.Mode == Modes.List)
 								for(int i=0;i<(table.ParentEditor.PageNumber-1)*table.ParentEditor.PageLength;i++)
 									myReader.Read();
 

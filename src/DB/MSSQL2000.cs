@@ -354,7 +354,7 @@ namespace ProEdit2.DB
 				dr = MSSqlQuery.ExecuteReader(query, table.ConnectionString);
 				while (dr.Read())
 				{
-					ProEdit2.Columns.DataBaseColumnInformation info = new DataBaseColumnInformation();
+					DataBaseColumnInformation info = new DataBaseColumnInformation();
 
 					info.ColumnName = dr["COLUMN_NAME"].ToString();
 					info.DataType = dr["DATA_TYPE"].ToString().ToLower();
@@ -575,7 +575,7 @@ namespace ProEdit2.DB
 			string query = "SELECT " + top + " " + colList + " " + fks + " FROM [" + table.TableName + "] " + fksql;
 			query += " " + where;
             if (table != table.ParentEditor.DefaultTable || table.ParentEditor.CurrentID == null)
-                if (table.OrderBy != null && table.OrderBy != "" && table.ParentEditor.Mode == Modes.Edit)
+                if (table.OrderBy != null && table.OrderBy != "")
 					query += " ORDER BY " + table.OrderBy;
 			return query;
 		}
@@ -603,7 +603,7 @@ namespace ProEdit2.DB
 			}
 			if (table.ParentEditor.TreeParentID == null && table == table.ParentEditor.DefaultTable)
 			{
-				if (table.ParentEditor.PageLength > 0 && table.ParentEditor.PageNumber > 1 && table.ParentEditor.Mode == Modes.Edit)
+				if (table.ParentEditor.PageLength > 0 && table.ParentEditor.PageNumber > 1 && table.ParentEditor.Mode == Modes.List)
 				{
 					for (int i = 0; i < (table.ParentEditor.PageNumber - 1) * table.ParentEditor.PageLength; i++)
 						dr.Read();

@@ -7,7 +7,7 @@ using ProEdit2;
 using ProEdit2.Columns;
 using ProEdit2.Util;
 using ProEdit2.Collections;
-using ProEdit2.Util.ByteFX.Data.MySqlClient;
+using MySqlConnector;
 
 
 namespace ProEdit2.DB
@@ -102,7 +102,7 @@ namespace ProEdit2.DB
 
 		public override bool UpdateColumn(ref string ColumnID, Row row)
 		{
-			MySqlConnection conn = new MySqlConnection(row.ParentTable.ConnectionString);
+			MySqlConnection conn = new MySqlConnection(row.ParentTable.ConnectionString.Replace("MySql;", ""));
 			MySqlCommand cmd = new MySqlCommand();
 			cmd.Connection = conn;
 			bool isIdentity = false;
@@ -164,7 +164,7 @@ namespace ProEdit2.DB
 						tmp.Append("" + row.Columns[counter].Name + " = @image" + counter.ToString());
 						tmp.Append(",");
 									
-						cmd.Parameters.Add("@image" + counter.ToString(), SqlDbType.Image);
+						cmd.Parameters.Add("@image" + counter.ToString(), MySqlDbType.Blob);
 						System.IO.BinaryReader br = (System.IO.BinaryReader)columnUpdateInsertEventarg.Parameter;
 						cmd.Parameters["@image" + counter.ToString()].Value = br.ReadBytes((int)br.BaseStream.Length);
 					}
@@ -266,7 +266,7 @@ namespace ProEdit2.DB
 					value.Append("@image" + counter.ToString());
 					value.Append(",");
 
-					cmd.Parameters.Add("@image" + counter.ToString(), SqlDbType.Image);
+					cmd.Parameters.Add("@image" + counter.ToString(), MySqlDbType.Blob);
 					System.IO.BinaryReader br = (System.IO.BinaryReader)columnUpdateInsertEventarg.Parameter;
 					cmd.Parameters["@image" + counter.ToString()].Value = br.ReadBytes((int)br.BaseStream.Length);
 				}
@@ -424,7 +424,7 @@ namespace ProEdit2.DB
 			int  priority = 10;
 
 			table.ParentEditor.DebugString += "<b>MySQL.LoadColumns</b><br>";
-			Query dr = MySqlQuery.ExecuteReader("SHOW FULL Columns FROM " + table.TableName + ";", table.ConnectionString);
+			Query dr = MySqlQuery.ExecuteReader("SHOW Columns FROM " + table.TableName + ";", table.ConnectionString);
 			
 			int counter = 0;
 			while(dr.Read())
@@ -692,8 +692,8 @@ namespace ProEdit2.DB
 			cmdString += " " + constraint;
 
 			if(table != table.ParentEditor.DefaultTable || table.ParentEditor.CurrentID == null)
-				if(table.OrderBy != null && table.OrderBy != "" && table.ParentEditor.Mode == Modes.Edit)
-					cmdString += " ORDER BY " + table.OrderBy;
+				if(table.OrderBy != null && table.OrderBy != "")
+					cmdString += " ORDER BY " + table.OrderBy.Replace("[","").Replace("]","");
 
 			cmdString += limit;
 			
@@ -717,7 +717,7 @@ namespace ProEdit2.DB
 			if(table == table.ParentEditor.DefaultTable)
 			if(table.ParentEditor.PageLength > 0)
 			if(table.ParentEditor.PageNumber > 1)
-			if(table.ParentEditor.Mode == Modes.Edit)
+			if(table.ParentEditor.Mode == Modes.List)
 				for(int counter = 0; counter < (table.ParentEditor.PageNumber - 1) * table.ParentEditor.PageLength; counter++)
 					dr.Read();
 

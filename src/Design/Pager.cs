@@ -285,7 +285,7 @@ namespace ProEdit2.Design
 				else
 				{
 					ph.Controls.Add(new LiteralControl(rightTemplate));				
-					ph.Controls.Add(new LiteralControl(Buttons.Anchor(Parent,Parent.GetSentence("All"), "PagerClick", new string[] {"ALL"},nameClass: "nfPagerAll")));
+					ph.Controls.Add(new LiteralControl(Buttons.Anchor(Parent,Parent.GetSentence("All"), "PagerClick", new string[] {"ALL"},null,null,"nfPagerAll")));
 					ph.Controls.Add(new LiteralControl(leftTemplate));
 				}
 				
@@ -314,7 +314,7 @@ namespace ProEdit2.Design
 				if(PageNumberDigits>0) sText = sText.PadLeft(PageNumberDigits,Convert.ToChar("0"));
 				if (i != CurrentPage) {
 					ph.Controls.Add(new LiteralControl(rightTemplate));
-					ph.Controls.Add(new LiteralControl(Buttons.Anchor(Parent,sText,"PagerClick",new string[] {i.ToString()},nameClass: "nfPagerUnselected")));
+					ph.Controls.Add(new LiteralControl(Buttons.Anchor(Parent,sText,"PagerClick",new string[] {i.ToString()},null,null,"nfPagerUnselected")));
 					ph.Controls.Add(new LiteralControl(leftTemplate));
 				}
 				else
@@ -394,7 +394,7 @@ namespace ProEdit2.Design
 			return (new LiteralControl(Template));
 		}
 
-		protected override void Render (HtmlTextWriter writer) {
+		protected override void Render (System.Web.UI.HtmlTextWriter writer) {
 
 			if (PagerType == PagerTypes.None)
 				return;

@@ -215,7 +215,7 @@ namespace ProEdit2.Design
 					writer.Write("<td><span class=\"nfTitle\">");
 					// Once a trial has expired only the trial banner is written, not the
 					// configured title.
-					if(!Editor.DoRemark || Editor.TimeToLive>DateTime.Now) {
+					if(!Editor.DoRemark || Editor.TimeToLive>System.DateTime.Now) {
 						if(Editor.Title!="")
 							writer.Write(Editor.Title);
 						if(Editor.Title!="" && Editor.DoRemark)
@@ -250,7 +250,7 @@ namespace ProEdit2.Design
 					writer.Write("</td>");
 				}			
 
-				if(Editor.DoRemark && Editor.TimeToLive<DateTime.Now) 
+				if(Editor.DoRemark && Editor.TimeToLive<System.DateTime.Now) 
 				{
 					TD td2 = new TD();
 					if(List)
@@ -371,7 +371,7 @@ namespace ProEdit2.Design
 			internal void RenderList(ref Editor Editor, ref HtmlTextWriter writer) {
 
 				// The top search box is suppressed once a trial has expired.
-				if(!Editor.DoRemark || Editor.TimeToLive>DateTime.Now) 
+				if(!Editor.DoRemark || Editor.TimeToLive>System.DateTime.Now) 
 					if(Editor.SearchBox == Positions.Top)
 						CreateSearchField(Editor,writer);
 

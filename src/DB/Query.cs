@@ -1,0 +1,197 @@
+using System.Data;
+using System.Data.OleDb;
+using System.Data.SqlClient;
+using MySqlConnector;
+
+namespace ProEdit2
+{
+	/// <summary>
+	/// An open reader over one query; Close closes the reader and its connection.
+	/// </summary>
+	public class Query
+	{
+		private IDbConnection Connection;
+		private IDataReader Reader;
+
+		internal Query(IDbConnection connection, string sql)
+		{
+			Connection = connection;
+			IDbCommand command = connection.CreateCommand();
+			command.CommandText = sql;
+			connection.Open();
+			try
+			{
+				Reader = command.ExecuteReader();
+			}
+			catch
+			{
+				connection.Close();
+				throw;
+			}
+		}
+
+		public bool Read()
+		{
+			return Reader.Read();
+		}
+
+		public void Close()
+		{
+			Reader.Close();
+			Connection.Close();
+		}
+
+		public object this[int index]
+		{
+			get { return Reader[index]; }
+		}
+
+		public object this[string name]
+		{
+			get { return Reader[name]; }
+		}
+
+		public bool IsDBNull(int index)
+		{
+			return Reader.IsDBNull(index);
+		}
+
+		public bool IsDBNull(string name)
+		{
+			return Reader.IsDBNull(Reader.GetOrdinal(name));
+		}
+
+		/// <summary>
+		/// Runs a statement without a result set (scalar false) or returns its first value.
+		/// </summary>
+		internal static object Execute(IDbConnection connection, string sql, bool scalar)
+		{
+			IDbCommand command = connection.CreateCommand();
+			command.CommandText = sql;
+			connection.Open();
+			try
+			{
+				if(scalar)
+					return command.ExecuteScalar();
+				return command.ExecuteNonQuery();
+			}
+			finally
+			{
+				connection.Close();
+			}
+		}
+
+		private static IDbConnection Connect(string connectionString)
+		{
+			DBConnectionTypes type = ConnectionType.FindConnectionType(connectionString);
+			if(type == DBConnectionTypes.MySql)
+				return MySqlQuery.Connect(connectionString);
+			if(type == DBConnectionTypes.Access)
+				return new OleDbConnection(connectionString);
+			return new SqlConnection(connectionString);
+		}
+
+		public static Query ExecuteReader(string sql, string connectionString)
+		{
+			return new Query(Connect(connectionString), sql);
+		}
+
+		public static int ExecuteNonQuery(string sql, string connectionString)
+		{
+			return (int)Execute(Connect(connectionString), sql, false);
+		}
+	}
+
+	public class MySqlQuery
+	{
+		/// <summary>
+		/// The "MySql;" mark that tells the backend is removed before connecting.
+		/// </summary>
+		internal static IDbConnection Connect(string connectionString)
+		{
+			return new MySqlConnection(connectionString.Replace("MySql;", ""));
+		}
+
+		public static Query ExecuteReader(string sql, string connectionString)
+		{
+			return new Query(Connect(connectionString), sql);
+		}
+
+		public static int ExecuteNonQuery(string sql, string connectionString)
+		{
+			return (int)Query.Execute(Connect(connectionString), sql, false);
+		}
+
+		public static object ExecuteScalar(string sql, string connectionString)
+		{
+			return Query.Execute(Connect(connectionString), sql, true);
+		}
+	}
+
+	public class MSSqlQuery
+	{
+		public static Query ExecuteReader(string sql, string connectionString)
+		{
+			return new Query(new SqlConnection(connectionString), sql);
+		}
+
+		public static int ExecuteNonQuery(string sql, string connectionString)
+		{
+			return (int)Query.Execute(new SqlConnection(connectionString), sql, false);
+		}
+
+		public static object ExecuteScalar(string sql, string connectionString)
+		{
+			return Query.Execute(new SqlConnection(connectionString), sql, true);
+		}
+	}
+
+	public class AccessQuery
+	{
+		public static Query ExecuteReader(string sql, string connectionString)
+		{
+			return new Query(new OleDbConnection(connectionString), sql);
+		}
+
+		public static int ExecuteNonQuery(string sql, string connectionString)
+		{
+			return (int)Query.Execute(new OleDbConnection(connectionString), sql, false);
+		}
+
+		public static object ExecuteScalar(string sql, string connectionString)
+		{
+			return Query.Execute(new OleDbConnection(connectionString), sql, true);
+		}
+	}
+
+	public class ConnectionType
+	{
+		/// <summary>
+		/// A string marked with a leading "MySql;" is MySql, an OLE DB string (Provider=...) is
+		/// Access, and any other string is MSSql.
+		/// </summary>
+		public static DBConnectionTypes FindConnectionType(string connectionString)
+		{
+			string s = ("" + connectionString).Trim().ToUpper();
+			if(s.StartsWith("MYSQL;"))
+				return DBConnectionTypes.MySql;
+			if(s.StartsWith("PROVIDER=") || s.IndexOf(";PROVIDER=") >= 0)
+				return DBConnectionTypes.Access;
+			return DBConnectionTypes.MSSql;
+		}
+	}
+
+	public class ConnectionString
+	{
+		/// <summary>
+		/// A value that names an appSettings entry gives that entry's value; any other value is
+		/// itself.
+		/// </summary>
+		public static string FindConnectionString(string value)
+		{
+			if(value == null)
+				return null;
+			return Config.Get(value, value);
+		}
+	}
+}
