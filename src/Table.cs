@@ -557,7 +557,7 @@ namespace ProEdit2
 
 			// In a linked editor, the new row's link column takes the parent editor's CurrentID.
 			if(ParentEditor.RequiredProEdit != null)
-				Rows[0].Columns[ParentEditor.RequiredEditorLinkColumn].Value = ParentEditor.RequiredProEdit.CurrentID;
+				((ProEdit2.Columns.Foreignkey)Rows[0].Columns[ParentEditor.RequiredEditorLinkColumn]).ValueID = ParentEditor.RequiredProEdit.CurrentID;
 
 			ParentEditor.Page.Trace.Warn(ParentEditor.UniqueID + " : Finish GetEmptyData();");
 

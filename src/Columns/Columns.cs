@@ -692,14 +692,14 @@ namespace ProEdit2.Columns
 		{
 			AddApostroph = false;
 			this.Editor = editor;
-			this.Searchable = true;
+			this._Searchable = true;
 			this.Name = columnName;
 			SaveValueToViewState = true;
 		}
 		public Foreignkey()
 		{
 			AddApostroph = false;
-			this.Searchable = true;
+			this._Searchable = true;
 			SaveValueToViewState = true;
 		}
 		#endregion

@@ -502,10 +502,7 @@ namespace ProEdit2.DB
 			}
 			table.Rows.Add(r);
 			if (table.ParentEditor.RequiredProEdit != null)
-			{
-				r.Columns[table.ParentEditor.RequiredProEdit.DefaultTable.ColumnsSettings.GetPrimarykey().Name]._OldValue = table.ParentEditor.RequiredProEdit.CurrentID;
-				r.Columns[table.ParentEditor.RequiredProEdit.DefaultTable.ColumnsSettings.GetPrimarykey().Name].Value = table.ParentEditor.RequiredProEdit.CurrentID;
-			}
+				((Foreignkey)r.Columns[table.ParentEditor.RequiredEditorLinkColumn]).ValueID = table.ParentEditor.RequiredProEdit.CurrentID;
 		}
 
 		internal string CreateQueryList(Table table)

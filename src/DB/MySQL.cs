@@ -621,7 +621,7 @@ namespace ProEdit2.DB
 			table.Rows.Add(row);
 			
 			if(table.ParentEditor.RequiredProEdit != null)
-				row.Columns[table.ParentEditor.RequiredProEdit.DefaultTable.ColumnsSettings.GetPrimarykey().Name].Value = table.ParentEditor.RequiredProEdit.CurrentID;
+				((Foreignkey)row.Columns[table.ParentEditor.RequiredEditorLinkColumn]).ValueID = table.ParentEditor.RequiredProEdit.CurrentID;
 
 			return;
 		}

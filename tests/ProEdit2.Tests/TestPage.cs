@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using ProEdit2.Design;
@@ -13,6 +14,42 @@ namespace ProEdit2.Tests
 	/// </summary>
 	public class TestPage : Page
 	{
+		string Log = "";
+
+		/// <summary>
+		/// With ?events=1 each editor's events are logged into &lt;!--EVENTS ...--&gt;; with
+		/// ?cancel=NAME the handler of that event sets Resume false.
+		/// </summary>
+		protected override void OnInit(EventArgs e)
+		{
+			base.OnInit(e);
+			if(Request.QueryString["events"] == null)
+				return;
+			string cancel = Request.QueryString["cancel"];
+			foreach(Control control in Form.Controls)
+			{
+				Editor editor = control as Editor;
+				if(editor == null)
+					continue;
+				editor.onNewRecordClick += (s, a) => { Log += "NewRecordClick,"; a.Resume = cancel != "NewRecordClick"; };
+				editor.onBeforeValidate += (s, a) => { Log += "BeforeValidate,"; };
+				editor.onBeforeUpdateInsert += (s, a) => { Log += "BeforeUpdateInsert:" + string.Join("+", a.Cast<ColumnUpdateInsertEventArgs>().Where(c => !c.Ignore).Select(c => c.Name)) + ","; };
+				editor.onAfterUpdateInsert += (s, a) => { Log += "AfterUpdateInsert:" + a.CurrentID + ","; };
+				editor.onBeforeDelete += (s, a) => { Log += "BeforeDelete:" + a.CurrentID + ","; a.Resume = cancel != "BeforeDelete"; };
+				editor.onAfterDelete += (s, a) => { Log += "AfterDelete:" + a.CurrentID + ","; };
+				editor.onExcelExportClick += (s, a) => { Log += "ExcelExportClick,"; a.Resume = cancel != "ExcelExportClick"; };
+			}
+		}
+
+		protected override void Render(System.Web.UI.HtmlTextWriter writer)
+		{
+			base.Render(writer);
+			writer.Write("<!--EVENTS " + Log + "-->");
+			foreach(Control control in Form.Controls)
+				if(control is Editor && ((Editor)control).SelectableRows)
+					writer.Write("<!--SELECTED " + control.ID + ":" + string.Join(",", ((Editor)control).GetSelectedRows() ?? new string[0]) + "-->");
+		}
+
 		protected override void OnPreRenderComplete(EventArgs e)
 		{
 			base.OnPreRenderComplete(e);

@@ -1,0 +1,130 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ProEdit2.Tests
+{
+	/// <summary>The list view of the example page: jobs 1 to 3, 9 to 11, 14 and 15.</summary>
+	public class ListTests
+	{
+		public ListTests()
+		{
+			Db.Reset();
+		}
+
+		/// <summary>The number of the page the pager's Last link goes to.</summary>
+		public static int LastPage(string html)
+		{
+			return int.Parse(Regex.Match(html, "PagerClick\b(\\d+)'\\);return false;\"><img alt=\"Last\"").Groups[1].Value);
+		}
+
+		/// <summary>The titles of the books listed behind the trial check, in order.</summary>
+		public static string[] Titles(string behind)
+		{
+			return Regex.Matches(behind, ">(Book [^<]*)</td>").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+		}
+
+		[Fact]
+		public void PageShowsTrialNoticeNewRecordSearchAndPager()
+		{
+			string html = new Browser().Get();
+			Assert.Contains("This trial version of ProEdit2 has expired", html);
+			Assert.Contains("NewRecordClick\b');return false;\">New Record</a>", html);
+			Assert.Contains("name=\"Books_search\"", html);
+			Assert.Equal(3, LastPage(html));
+			Assert.Contains("<div id=\"nfStyle\"><style type=\"text/css\">.nfMainList{", html);
+		}
+
+		[Fact]
+		public void RowsShowValuesByTypeAndForeignKeyText()
+		{
+			Browser b = new Browser();
+			b.Get();
+			string rows = b.Behind("Books");
+			Assert.Equal(Enumerable.Range(1, 10).Select(i => "Book " + i.ToString("00")), Titles(rows));
+			Assert.Contains(">Ada Lovelace</td>", rows);
+			Assert.Contains(">2001-01-15</td>", rows);
+			Assert.Contains("<input type=\"CheckBox\" CHECKED DISABLED OnFocus=\"blur();\" name=\"Books_1_available\" value=\"1\">", rows);
+			Assert.Contains(">9.5</td>", rows);
+			Assert.DoesNotContain("First</b> book", rows);
+		}
+
+		[Fact]
+		public void MarkupWithUnknownAttributeOrWithoutNameShowsError()
+		{
+			Site site = Site.Get();
+			site.Write("BadAttribute.aspx", Pages.Books("<varchar Name=\"title\" Colour=\"red\"/>"));
+			site.Write("NoName.aspx", Pages.Books("<varchar Title=\"Nameless\"/>"));
+			Assert.Contains("Propertyname not found: Colour", new Browser("BadAttribute.aspx").Get());
+			Assert.Contains("Columns must have a name.", new Browser("NoName.aspx").Get());
+		}
+
+		[Fact]
+		public void SearchFiltersRowsIncludingForeignKeyText()
+		{
+			Browser b = new Browser();
+			b.Get();
+			string html = b.Post("", "", "Books_search", "Grace");
+			Assert.Equal(1, LastPage(html));
+			Assert.Equal(new[] { "Book 03", "Book 06", "Book 09", "Book 12", "Book 15", "Book 18", "Book 21", "Book 24" }, Titles(b.Behind("Books")));
+			b.Post("", "", "Books_search", "Book 2");
+			Assert.Equal(new[] { "Book 20", "Book 21", "Book 22", "Book 23", "Book 24", "Book 25" }, Titles(b.Behind("Books")));
+		}
+
+		[Fact]
+		public void HeaderClickSortsAndAgainReverses()
+		{
+			Browser b = new Browser();
+			b.Get();
+			b.Event("Books", "ColumnTitleClick", "books.pages");
+			Assert.Equal("Book 01", Titles(b.Behind("Books"))[0]);
+			b.Event("Books", "ColumnTitleClick", "books.pages");
+			Assert.Equal(new[] { "Book 25", "Book 24" }, Titles(b.Behind("Books")).Take(2));
+			b.Event("Books", "ColumnTitleClick", "[_pk2_authors].name");
+			Assert.Equal("Ada Lovelace", Regex.Match(b.Behind("Books"), "Align=\"Right\">([A-Z][a-z]+ [A-Z][a-z]+)</td>").Groups[1].Value);
+		}
+
+		[Fact]
+		public void PagerShowsPageNAndAll()
+		{
+			Browser b = new Browser();
+			b.Get();
+			b.Event("Books", "PagerClick", "2");
+			Assert.Equal(Enumerable.Range(11, 10).Select(i => "Book " + i), Titles(b.Behind("Books")));
+			b.Event("Books", "PagerClick", "3");
+			Assert.Equal(Enumerable.Range(21, 5).Select(i => "Book " + i), Titles(b.Behind("Books")));
+			b.Event("Books", "PagerClick", "ALL");
+			Assert.Equal(25, Titles(b.Behind("Books")).Length);
+		}
+
+		[Fact]
+		public void ChildEditorListsRowsOfTheOpenRecordAndLinksNewRows()
+		{
+			Browser b = new Browser();
+			b.Get();
+			Assert.Null(b.Behind("Chapters"));
+			b.Event("Books", "RecordClick", "", "1");
+			string chapters = b.Behind("Chapters");
+			Assert.Contains(">Beginning</td>", chapters);
+			Assert.Contains(">End</td>", chapters);
+			Assert.DoesNotContain("Only chapter", chapters);
+
+			b.Event("Chapters", "NewRecordClick");
+			b.Post("Chapters", "RecordUpdateClick\b", "Chapters____title", "Epilogue");
+			Assert.Equal(1, Db.Scalar("SELECT book_id FROM chapters WHERE title = 'Epilogue'"));
+		}
+
+		[Fact]
+		public void TreeNestsRowsUnderTheirParents()
+		{
+			Browser b = new Browser("Tree.aspx");
+			b.Get();
+			string rows = b.Behind("Categories");
+			string[] names = Regex.Matches(rows, "<td class=\"nfList nfRow2?\" >((?:&nbsp;)*)([A-Z][a-z]+)</td>").Cast<Match>()
+				.Select(m => m.Groups[1].Value.Length / 24 + m.Groups[2].Value).ToArray();
+			Assert.Equal(new[] { "0Science", "1Physics", "2Quantum", "1Biology", "0Fiction", "1Crime" }, names);
+		}
+	}
+}
