@@ -1191,7 +1191,9 @@ namespace ProEdit2
 		public DBConnectionTypes DBConnectionType
 		{
 			get
-			{	return _DBConnectionType;
+			{	if(_RealConnectionString == null) // The ConnectionString getter finds the type.
+					_ConnectionString = ConnectionString;
+				return _DBConnectionType;
 			}
 			set
 			{	_DBConnectionType = value;

@@ -430,7 +430,7 @@ namespace ProEdit2.Columns
 				try
 				{
 					IFormatProvider culture = new CultureInfo("", true);
-					ea.Value = System.DateTime.ParseExact(ea.Value, this.Format, culture).ToString();
+					ea.Value = System.DateTime.ParseExact(ea.Value, this.Format, culture).ToString("yyyy-MM-dd HH:mm:ss");
 				}
 				catch
 				{
