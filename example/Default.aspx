@@ -13,7 +13,7 @@
 		<bit Name="available" Title="Available"/>
 		<varchar Name="description" Title="Description" HTML="true" Visible="Edit"/>
 		<varchar Name="secret" Title="Secret" EncryptionKey="example-key" Visible="Edit"/>
-		<image Name="cover" Title="Cover" Width="60"/>
+		<image Name="cover" Title="Cover" Width="60" FileDirectory="/upload/"/>
 		<chart Name="pages_chart" Title="Pages chart" ValueColumn="pages" ChartType="HorisontalBar"/>
 	</pe:Editor>
 	<br>

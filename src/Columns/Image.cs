@@ -215,6 +215,8 @@ namespace ProEdit2.Columns
 		{	
 			HtmlInputFile File = new HtmlInputFile();
 			File.ID = this.FormElementName;
+			File.Page = this.Editor.Page;	// Mono's HtmlInputFile takes the posted file only in LoadPostData.
+			((IPostBackDataHandler)File).LoadPostData(File.ID, this.Editor.Page.Request.Form);
 			if (File.PostedFile != null) if (File.PostedFile.FileName != "")
 			{
 				string path = this.Editor.Page.Server.MapPath(this.FileDirectory);								
