@@ -1275,7 +1275,7 @@ namespace ProEdit2
 				{
 					_ConnectionString = value;
 					_RealConnectionString = ProEdit2.ConnectionString.FindConnectionString(value);
-					DBConnectionType = ConnectionType.FindConnectionType(value);
+					DBConnectionType = ConnectionType.FindConnectionType(_RealConnectionString);
 				}
 				else
 				{
@@ -1440,8 +1440,8 @@ namespace ProEdit2
 			{
 				if(LanguageXML != null && !LanguageXML.ToUpper().StartsWith("HTTP://"))
 				{
-					if(!LanguageXML.StartsWith(@"\"))
-						LanguageXML = @"\" + LanguageXML;
+					if(!LanguageXML.StartsWith(Path.DirectorySeparatorChar.ToString()))
+						LanguageXML = Path.DirectorySeparatorChar + LanguageXML;
 					
 					LanguageXML = Page.Server.MapPath(".") + LanguageXML;
 				}
