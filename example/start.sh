@@ -3,6 +3,7 @@
 # example/bin, Mono's FastCGI server and nginx on http://127.0.0.1:8080/.
 #   example/start.sh        install what is missing, start everything
 #   example/start.sh db     start MariaDB alone (the tests use this)
+#   example/start.sh install  install the Debian packages alone
 #   example/start.sh stop   stop everything
 set -e
 ROOT="$(cd "$(dirname "$0")/.." && pwd)"
@@ -81,6 +82,7 @@ CONF
 
 case "$1" in
 	db) install; start_db ;;
+	install) install ;;
 	stop) stop ;;
 	*) install; start_db; build; start_web ;;
 esac
