@@ -131,9 +131,11 @@ namespace ProEdit2.Tests
 			Host = (Host)ApplicationHost.CreateApplicationHost(typeof(Host), "/", Dir);
 		}
 
+		/// <summary>Adds a page; a page is written once, since a changed page restarts the application.</summary>
 		public void Write(string page, string text)
 		{
-			File.WriteAllText(Path.Combine(Dir, page), text);
+			if(!File.Exists(Path.Combine(Dir, page)))
+				File.WriteAllText(Path.Combine(Dir, page), text);
 		}
 
 		public Reply Process(string page, string query, string method, byte[] body, string contentType, string cookie)

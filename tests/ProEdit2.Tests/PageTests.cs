@@ -69,6 +69,21 @@ namespace ProEdit2.Tests
 		}
 
 		[Fact]
+		public void EachStyleGivesItsStylesheet()
+		{
+			string[] names = { "Professional", "Fancy", "Clumsy", "BlackAndWhite", "Shadow", "Blue", "Grad_Blue", "Grad_Cream", "Grad_Metal", "Grad_MSBlue", "Mark_3DFunky", "Mark_MarGreyCream", "Prof_GreenBlue", "prof_grey" };
+			System.Collections.Generic.HashSet<string> sheets = new System.Collections.Generic.HashSet<string>();
+			foreach(string name in names)
+			{
+				Site.Get().Write("Style" + name + ".aspx", Pages.Books("", "StyleName=\"" + name + "\""));
+				string sheet = Regex.Match(new Browser("Style" + name + ".aspx").Get(), "<div id=\"nfStyle\"><style type=\"text/css\">(.*?)</style>", RegexOptions.Singleline).Groups[1].Value;
+				Assert.Contains(".nfMainList", sheet);
+				sheets.Add(sheet);
+			}
+			Assert.Equal(names.Length, sheets.Count);
+		}
+
+		[Fact]
 		public void LanguagesAndLanguageFileGiveTheTexts()
 		{
 			Site site = Site.Get();
