@@ -87,8 +87,8 @@ namespace ProEdit2
 			if(type == DBConnectionTypes.MySql)
 				return MySqlQuery.Connect(connectionString);
 			if(type == DBConnectionTypes.Access)
-				return new OleDbConnection(connectionString);
-			return new SqlConnection(connectionString);
+				return AccessQuery.Connect(connectionString);
+			return MSSqlQuery.Connect(connectionString);
 		}
 
 		public static Query ExecuteReader(string sql, string connectionString)
@@ -130,37 +130,47 @@ namespace ProEdit2
 
 	public class MSSqlQuery
 	{
+		internal static IDbConnection Connect(string connectionString)
+		{
+			return new SqlConnection(connectionString);
+		}
+
 		public static Query ExecuteReader(string sql, string connectionString)
 		{
-			return new Query(new SqlConnection(connectionString), sql);
+			return new Query(Connect(connectionString), sql);
 		}
 
 		public static int ExecuteNonQuery(string sql, string connectionString)
 		{
-			return (int)Query.Execute(new SqlConnection(connectionString), sql, false);
+			return (int)Query.Execute(Connect(connectionString), sql, false);
 		}
 
 		public static object ExecuteScalar(string sql, string connectionString)
 		{
-			return Query.Execute(new SqlConnection(connectionString), sql, true);
+			return Query.Execute(Connect(connectionString), sql, true);
 		}
 	}
 
 	public class AccessQuery
 	{
+		internal static IDbConnection Connect(string connectionString)
+		{
+			return new OleDbConnection(connectionString);
+		}
+
 		public static Query ExecuteReader(string sql, string connectionString)
 		{
-			return new Query(new OleDbConnection(connectionString), sql);
+			return new Query(Connect(connectionString), sql);
 		}
 
 		public static int ExecuteNonQuery(string sql, string connectionString)
 		{
-			return (int)Query.Execute(new OleDbConnection(connectionString), sql, false);
+			return (int)Query.Execute(Connect(connectionString), sql, false);
 		}
 
 		public static object ExecuteScalar(string sql, string connectionString)
 		{
-			return Query.Execute(new OleDbConnection(connectionString), sql, true);
+			return Query.Execute(Connect(connectionString), sql, true);
 		}
 	}
 
