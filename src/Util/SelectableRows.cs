@@ -31,15 +31,19 @@ namespace ProEdit2.Util
 			return Array.IndexOf(("" + editor.GetState("SelectedRows")).Split('\b'), key) >= 0;
 		}
 
+		private static string Checkbox(Editor editor, string key, string attributes)
+		{
+			return "<input type=\"checkbox\" name=\"" + HttpUtility.HtmlAttributeEncode(Name(editor, key)) + "\" value=\"1\"" + (IsSelected(editor, key) ? " checked" : "") + attributes + ">";
+		}
+
 		internal static string GetHeaderCheckbox(Editor editor, string key)
 		{
-			return "<input type=\"checkbox\" name=\"" + HttpUtility.HtmlAttributeEncode(Name(editor, key)) + "\" value=\"1\"" + (IsSelected(editor, key) ? " checked" : "") +
-				" onclick=\"NfMultiSelect(this, '" + editor.ID + "_select_')\">";
+			return Checkbox(editor, key, " onclick=\"NfMultiSelect(this, '" + editor.ID + "_select_')\"");
 		}
 
 		internal static string GetItemCheckbox(Editor editor, string key)
 		{
-			return "<input type=\"checkbox\" name=\"" + HttpUtility.HtmlAttributeEncode(Name(editor, key)) + "\" value=\"1\"" + (IsSelected(editor, key) ? " checked" : "") + ">";
+			return Checkbox(editor, key, "");
 		}
 
 		/// <summary>
