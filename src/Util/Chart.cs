@@ -169,7 +169,8 @@ namespace ProEdit2.Util
 			float slot = (float)area.Width / Math.Max(values.Count, 1);
 			float barWidth = slot * 0.7f;
 			float depth = threeD ? Math.Min(barWidth / 3, 10) : 0;
-			float scale = Max() > 0 ? (plotHeight - depth) / Max() : 0;
+			float max = Max();
+			float scale = max > 0 ? (plotHeight - depth) / max : 0;
 			for (int i = 0; i < values.Count; i++)
 			{
 				float x = area.X + i * slot + (slot - barWidth - depth) / 2;
@@ -195,7 +196,8 @@ namespace ProEdit2.Util
 			int plotHeight = DrawNames(g, font, area);
 			int bottom = area.Y + plotHeight;
 			float slot = (float)area.Width / values.Count;
-			float scale = Max() > 0 ? (plotHeight - 4) / Max() : 0;
+			float max = Max();
+			float scale = max > 0 ? (plotHeight - 4) / max : 0;
 			PointF[] points = new PointF[values.Count];
 			for (int i = 0; i < values.Count; i++)
 				points[i] = new PointF(area.X + i * slot + slot / 2, bottom - Value(i) * scale);
