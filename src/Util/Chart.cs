@@ -88,21 +88,6 @@ namespace ProEdit2.Util
 				}
 			}
 
-			if (RenderLabelBoard && values.Count > 0)
-			{
-				int boardWidth = 0;
-				foreach (ChartValue cv in values)
-					boardWidth = Math.Max(boardWidth, (int)g.MeasureString(cv.Name, font).Width + 16);
-				boardWidth = Math.Min(boardWidth, width / 3);
-				area.Width -= boardWidth + 4;
-				for (int i = 0; i < values.Count; i++)
-				{
-					int y = area.Y + i * (font.Height + 2);
-					using (Brush b = new SolidBrush(palette[i % palette.Length]))
-						g.FillRectangle(b, area.Right + 4, y + 2, 10, 10);
-					g.DrawString(((ChartValue)values[i]).Name, font, Brushes.Black, new RectangleF(area.Right + 18, y, boardWidth - 14, font.Height));
-				}
-			}
 			area.Width = Math.Max(area.Width, 1);
 			area.Height = Math.Max(area.Height, 1);
 
@@ -263,25 +248,6 @@ namespace ProEdit2.Util
 					Color c = palette[i % palette.Length];
 					using (Brush b = new SolidBrush(d == 0 ? c : Dark(c)))
 						g.FillPie(b, pie.X, pie.Y + d, pie.Width, pie.Height, from, flatSweep);
-				}
-			}
-
-			if (ShowPieValues)
-			{
-				StringFormat sf = new StringFormat();
-				sf.Alignment = StringAlignment.Center;
-				sf.LineAlignment = StringAlignment.Center;
-				float start = -90;
-				for (int i = 0; i < values.Count; i++)
-				{
-					float sweep = Value(i) / sum * 360;
-					start += sweep;
-					if (sweep == 0)
-						continue;
-					double angle = (start - sweep / 2) * Math.PI / 180;
-					float x = pie.X + pie.Width / 2f + (float)Math.Cos(angle) * pie.Width * 0.33f;
-					float y = pie.Y + pie.Height / 2f + (float)Math.Sin(angle) * pie.Height * 0.33f;
-					g.DrawString(((ChartValue)values[i]).Value.ToString(), font, Brushes.Black, x, y, sf);
 				}
 			}
 		}

@@ -6,7 +6,7 @@ namespace ProEdit2.Tests
 {
 	/// <summary>
 	/// The SQL Server and Access backends, which can't run here: the SQL they build, without a
-	/// server (jobs 29 and 30); the connection string's backend; the e-mail helpers (job 31).
+	/// server; the connection string's backend; the e-mail helpers.
 	/// </summary>
 	public class BackendTests
 	{

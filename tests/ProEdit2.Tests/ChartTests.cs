@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ProEdit2.Tests
 {
-	/// <summary>Chart columns and the Pie control: jobs 20 and 21.</summary>
+	/// <summary>Chart columns and the Pie control.</summary>
 	public class ChartTests
 	{
 		public ChartTests()

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ProEdit2.Tests
 {
-	/// <summary>The column types in edit mode: jobs 12, 13 and 16 to 19.</summary>
+	/// <summary>The column types in edit mode: foreign key, many-to-many, date, HTML, encrypted and image.</summary>
 	public class ColumnTests
 	{
 		public ColumnTests()

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace ProEdit2.Tests
 {
-	/// <summary>New, validate, edit, delete and cancel on the example page: jobs 4 to 8.</summary>
+	/// <summary>New, validate, edit, delete and cancel on the example page.</summary>
 	public class EditTests
 	{
 		public EditTests()

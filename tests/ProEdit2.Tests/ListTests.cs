@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ProEdit2.Tests
 {
-	/// <summary>The list view of the example page: jobs 1 to 3, 9 to 11, 14 and 15.</summary>
+	/// <summary>The list view of the example page: rows, column settings, search, sort, paging, child editor and tree.</summary>
 	public class ListTests
 	{
 		public ListTests()

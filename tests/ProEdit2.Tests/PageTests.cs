@@ -4,7 +4,7 @@ using Xunit;
 
 namespace ProEdit2.Tests
 {
-	/// <summary>Excel, selectable rows, print, refresh, help, languages, layout and settings: jobs 22 to 27.</summary>
+	/// <summary>Excel, selectable rows, print, refresh, help, languages, layout and settings.</summary>
 	public class PageTests
 	{
 		public PageTests()
