@@ -102,7 +102,7 @@ namespace ProEdit2.DB
 
 		public override bool UpdateColumn(ref string ColumnID, Row row)
 		{
-			MySqlConnection conn = new MySqlConnection(row.ParentTable.ConnectionString.Replace("MySql;", ""));
+			MySqlConnection conn = (MySqlConnection)MySqlQuery.Connect(row.ParentTable.ConnectionString);
 			MySqlCommand cmd = new MySqlCommand();
 			cmd.Connection = conn;
 			bool isIdentity = false;
@@ -281,7 +281,7 @@ namespace ProEdit2.DB
 
 			try
 			{
-				MySqlConnection conn = new MySqlConnection(row.ParentTable.ConnectionString.Replace("MySql;", ""));
+				MySqlConnection conn = (MySqlConnection)MySqlQuery.Connect(row.ParentTable.ConnectionString);
 				cmd.Connection = conn;
 				cmd.CommandText = sqlstring;
 				cmd.Connection.Open();

@@ -1,6 +1,7 @@
 using System.Data;
 using System.Data.OleDb;
 using System.Data.SqlClient;
+using System.Text.RegularExpressions;
 using MySqlConnector;
 
 namespace ProEdit2
@@ -105,11 +106,12 @@ namespace ProEdit2
 	public class MySqlQuery
 	{
 		/// <summary>
-		/// The "MySql;" mark that tells the backend is removed before connecting.
+		/// The leading "MySql;" mark that tells the backend, in any letter case as FindConnectionType
+		/// takes it, is removed before connecting.
 		/// </summary>
 		internal static IDbConnection Connect(string connectionString)
 		{
-			return new MySqlConnection(connectionString.Replace("MySql;", ""));
+			return new MySqlConnection(Regex.Replace(connectionString, @"^\s*MySql;", "", RegexOptions.IgnoreCase));
 		}
 
 		public static Query ExecuteReader(string sql, string connectionString)

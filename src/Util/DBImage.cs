@@ -51,7 +51,7 @@ namespace ProEdit2.Util
 		
 			byte[] imgbytes=null;
 
-			DBConnectionTypes conType = ConnectionType.FindConnectionType(editor.ConnectionString);
+			DBConnectionTypes conType = ConnectionType.FindConnectionType(editor.RealConnectionString);
 
 			string top="TOP 1";
 			string limit="";
@@ -74,7 +74,7 @@ namespace ProEdit2.Util
 
 			string sql = "SELECT " + top + " " + column + rest;
 			
-			Query query = Query.ExecuteReader(sql,editor.ConnectionString);
+			Query query = Query.ExecuteReader(sql,editor.RealConnectionString);
 			if(query.Read())
 			{
 				// A NULL column is served as noimage.gif from ImagePath.

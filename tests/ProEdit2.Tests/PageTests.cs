@@ -126,13 +126,16 @@ namespace ProEdit2.Tests
 		public void AppSettingsGiveTheDefaults()
 		{
 			Site site = Site.Get("settings", dir => File.WriteAllText(Path.Combine(dir, "web.config"), File.ReadAllText(Path.Combine(dir, "web.config")).Replace("<add key=\"NfPageLength\" value=\"10\"/>",
-				"<add key=\"NfPageLength\" value=\"5\"/><add key=\"NfPagerType\" value=\"DropDown\"/><add key=\"NfSearchBox\" value=\"Top\"/><add key=\"NfDefaultVisibility\" value=\"List\"/><add key=\"Books\" value=\"" + "MySql;" + Db.ConnectionString + "\"/>")));
+				"<add key=\"NfPageLength\" value=\"5\"/><add key=\"NfPagerType\" value=\"DropDown\"/><add key=\"NfSearchBox\" value=\"Top\"/><add key=\"NfDefaultVisibility\" value=\"List\"/><add key=\"Books\" value=\"" + "mysql;" + Db.ConnectionString + "\"/>")));
 			site.Write("Named.aspx", Pages.Books("", "ConnectionString=\"Books\""));
 			Browser b = new Browser("Named.aspx", site);
 			string html = b.Get();
 			Assert.Equal(5, ListTests.Titles(b.Behind("Books")).Length);
 			Assert.Contains("<OPTION SELECTED value=\"1\">1 / 5</OPTION>", html);
 			Assert.True(html.IndexOf("name=\"Books_search\"") < html.IndexOf("id=\"peContent_Books\""));
+			Db.Exec("UPDATE books SET cover = 'stored' WHERE id = 1");
+			Assert.Equal("stored", b.Fetch("NfDBImgEditorID=Books&NfDBImgImageID=1&NfDBImgColumnName=cover").Text);
+			Assert.Equal(File.ReadAllBytes(Path.Combine(Site.Example, "images", "noimage.gif")), b.Fetch("NfDBImgEditorID=Books&NfDBImgImageID=2&NfDBImgColumnName=cover").Body);
 			b.Event("Books", "RecordClick", "", "1");
 			Assert.DoesNotContain("<div>", b.Behind("Books"));
 		}
