@@ -1779,6 +1779,16 @@ namespace ProEdit2
 				__onDone(this);
 		}
 
+		/// <summary>
+		/// The view state is saved before Render, so the mode that is rendered is kept here; the
+		/// next postback reads it as LastMode.
+		/// </summary>
+		protected override object SaveViewState()
+		{
+			ViewState["LastMode"] = Mode;
+			return base.SaveViewState();
+		}
+
 		protected override void Render(System.Web.UI.HtmlTextWriter writer)
 		{
 			if(RequiredProEdit != null) // Is child
@@ -1797,7 +1807,6 @@ namespace ProEdit2
 			if(Debug) 
 				writer.Write(DebugString); // Debugmode
 
-			ViewState["LastMode"] = Mode;
 			Page.Trace.Warn(UniqueID + " : Finish OnRender();");
 			Done();
 

@@ -40,6 +40,8 @@ namespace ProEdit2.Columns
 		{
 			if (!Editor.Page.IsPostBack) return;
 			base.GetPostBackData();
+			// A box the edit view rendered editable is not posted when unchecked.
+			if (Editor.LastMode==Modes.Edit && AllowEdit && ShouldShow() && Editor.Page.Request.Form[FormElementName]==null) Value = "0";
 			if (Value==null) Value = "0";
 			if (Value=="") Value = "0";
 			if (Value!="0" && Value!="1") Value = "0";

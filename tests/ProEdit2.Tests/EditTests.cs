@@ -78,6 +78,11 @@ namespace ProEdit2.Tests
 			Assert.Equal("Changed meanwhile 999", Db.Scalar("SELECT CONCAT_WS(' ', title, pages) FROM books WHERE id = 3"));
 			Assert.Contains("BeforeUpdateInsert:pages,", Events(html));
 			Assert.Contains("New Record</a>", html);
+
+			b.Event("Books", "RecordClick", "", "1");
+			Assert.Contains("<input type=\"CheckBox\" CHECKED name=\"Books_1_available\" value=\"1\">", b.Behind("Books"));
+			b.Post("Books", "RecordUpdateClick\b1", "Books_1_pages", "111");
+			Assert.Equal("111 0", Db.Scalar("SELECT CONCAT_WS(' ', pages, available) FROM books WHERE id = 1"));
 		}
 
 		[Fact]
