@@ -51,7 +51,7 @@ namespace ProEdit2.Util
 		
 			byte[] imgbytes=null;
 
-			DBConnectionTypes conType = ConnectionType.FindConnectionType(editor.RealConnectionString);
+			DBConnectionTypes conType = editor.DBConnectionType;
 
 			string top="TOP 1";
 			string limit="";
