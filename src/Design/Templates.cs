@@ -518,11 +518,10 @@ namespace ProEdit2.Design
 
                 nfStyle = Style.GetStyle(nfStyle, "");
 
-                // Finds how many alternating row styles the stylesheet defines by probing nfRow1,
-                // nfRow2, ... until a name is found past position 0; this loop only ends when such
-                // a name is present in the style text.
+                // Counts the alternating row styles the stylesheet defines: nfRow, then nfRow2,
+                // nfRow3, ... as long as the next name is present in the style text.
                 int numberOfStyleRows=1;
-                while (nfStyle.IndexOf("nfRow" + numberOfStyleRows) <= 0)
+                while (nfStyle.IndexOf("nfRow" + (numberOfStyleRows + 1)) > 0)
                 {
                     numberOfStyleRows++;
                 }
