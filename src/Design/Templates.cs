@@ -570,7 +570,8 @@ namespace ProEdit2.Design
 		/// <param name="level">Level of the tree</param>
 		/// <param name="writer">HtmlTextWriter</param>
 		/// <param name="numberOfRowsDrawn">How many rows has ben drawn so far</param>
-		internal void CreateRows(Editor Editor, bool tree, string parentID, int level, HtmlTextWriter writer, int[] sortedColumnID, int numberOfRowsDrawn, int styleRows) {
+		/// <returns>How many rows has ben drawn so far, children included</returns>
+		internal int CreateRows(Editor Editor, bool tree, string parentID, int level, HtmlTextWriter writer, int[] sortedColumnID, int numberOfRowsDrawn, int styleRows) {
 			// Counts rows drawn at this tree level only, cycling 1..styleRows to pick the nfRow,
 			// nfRow2, ... class; it restarts at each recursion so siblings alternate independently
 			// of their parents.
@@ -610,10 +611,10 @@ namespace ProEdit2.Design
 					if(Editor.PageNumber != 0 && Editor.PageLength != 0 )
 					{
 						// Page 2 with PageLength 10 stops once the 21st row is reached and skips
-						// rows 1 to 10. numberOfRowsDrawn is passed by value, so a child call's
-						// count does not flow back to the caller.
+						// rows 1 to 10. A child call returns its count, so the caller goes on
+						// counting after the children.
 						if (numberOfRowsDrawn > Editor.PageNumber * Editor.PageLength)
-							return;
+							return numberOfRowsDrawn;
 
 						if (numberOfRowsDrawn <= (Editor.PageNumber-1) * Editor.PageLength)
 							drawRow = false;
@@ -725,8 +726,9 @@ namespace ProEdit2.Design
 				// Children are rendered right after their parent, even when the parent itself was
 				// skipped by paging, so nesting order is kept.
 				if(tree)
-					CreateRows(Editor, true, Editor.DefaultTable.Rows[i].GetPrimarykeysInitialValues(), level + 1, writer, sortedColumnID, numberOfRowsDrawn, styleRows);
+					numberOfRowsDrawn = CreateRows(Editor, true, Editor.DefaultTable.Rows[i].GetPrimarykeysInitialValues(), level + 1, writer, sortedColumnID, numberOfRowsDrawn, styleRows);
 			}	
+			return numberOfRowsDrawn;
 		}	
 
 		/// <summary>
