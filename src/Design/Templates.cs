@@ -676,9 +676,9 @@ namespace ProEdit2.Design
 
 					for(int sortedColumnIDX=0;sortedColumnIDX<sortedColumnID.Length;sortedColumnIDX++) 
 					{
-						// A column marked AllRows renders only once, on the first row, with a
-						// rowspan over all rows; later rows leave that cell out.
-						if(i!=0 && Editor.DefaultTable[i][sortedColumnID[sortedColumnIDX]].AllRows)
+						// A column marked AllRows renders only once, on the first row drawn on the
+						// page, with a rowspan over all rows; later rows leave that cell out.
+						if(numberOfRowsDrawn != (tree && Editor.PageNumber != 0 ? (Editor.PageNumber-1) * Editor.PageLength : 0) + 1 && Editor.DefaultTable[i][sortedColumnID[sortedColumnIDX]].AllRows)
 							continue;
 
 						Editor.DefaultTable[i][sortedColumnID[sortedColumnIDX]].Editor=Editor;

@@ -126,5 +126,19 @@ namespace ProEdit2.Tests
 				.Select(m => m.Groups[1].Value.Length / 24 + m.Groups[2].Value).ToArray();
 			Assert.Equal(new[] { "0Science", "1Physics", "2Quantum", "1Biology", "0Fiction", "1Crime" }, names);
 		}
+
+		[Fact]
+		public void TreePagesCountChildRowsAndShowTheSpanningCell()
+		{
+			Site site = Site.Get();
+			site.Write("TreePaged.aspx", System.IO.File.ReadAllText(site.Dir + "/Tree.aspx").Replace("TreeParentID=", "PageLength=\"2\" TreeParentID=")
+				.Replace("<int ", "<chart Name=\"c\" ValueColumn=\"id\" NameColumn=\"name\" ChartType=\"PieChart\"/><int "));
+			Browser b = new Browser("TreePaged.aspx");
+			b.Get();
+			string[] pages = Enumerable.Range(1, 3).Select(n => { b.Event("Categories", "PagerClick", n.ToString()); return b.Behind("Categories"); }).ToArray();
+			Assert.Equal(new[] { "Science,Physics", "Quantum,Biology", "Fiction,Crime" },
+				pages.Select(rows => string.Join(",", Regex.Matches(rows, "nfRow2?\" >(?:&nbsp;)*([A-Z][a-z]+)</td>").Cast<Match>().Select(m => m.Groups[1].Value))));
+			Assert.All(pages, rows => Assert.Single(Regex.Matches(rows, "NfPieChart=")));
+		}
 	}
 }
