@@ -739,7 +739,7 @@ namespace ProEdit2.Design
 
 			String strWidth="";
 			if(!Editor.Width.IsEmpty)
-				strWidth=" Width=\""+Editor.Width.Value.ToString()+"\"";
+				strWidth=" Width=\""+Editor.Width.ToString()+"\"";
 
 			writer.Write("<table cellspacing=0 cellpadding=0 border=1"+strWidth+" class=\"nfEdit nfMainEdit\">");
 

@@ -38,6 +38,15 @@ namespace ProEdit2.Tests
 		}
 
 		[Fact]
+		public void EditViewKeepsAPercentageWidth()
+		{
+			Site.Get().Write("Wide.aspx", Pages.Books("", "Width=\"50%\""));
+			Browser b = new Browser("Wide.aspx");
+			b.Get();
+			Assert.Contains("border=1 Width=\"50%\" class=\"nfEdit nfMainEdit\"", b.Event("Books", "RecordClick", "", "1"));
+		}
+
+		[Fact]
 		public void InvalidFieldsShowTheirMessageAndWriteNothing()
 		{
 			Browser b = new Browser();
