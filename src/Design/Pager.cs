@@ -168,15 +168,15 @@ namespace ProEdit2.Design
 
 		/// <summary>
 		/// Gives the 1-based block that CurrentPage falls in. With width 10 and page 13, Paging
-		/// gives floor(12/10)+1 = 2 and Center gives ceil(13/10) = 2. A PagerWidth of 0 throws in
-		/// the Paging branch.
+		/// gives floor(12/10)+1 = 2 and Center gives ceil(13/10) = 2. In Paging the all-records
+		/// view (CurrentPage 0) falls in block 1. A PagerWidth of 0 throws in the Paging branch.
 		/// </summary>
 		private int PagerSequence 
 		{
 			get 
 			{
 				if (NavigateStyle == NavigateStyles.Paging)
-					return (Convert.ToInt32(Math.Floor((decimal) (CurrentPage - 1) / PagerWidth)) + 1);
+					return (Convert.ToInt32(Math.Floor((decimal) (Math.Max(CurrentPage, 1) - 1) / PagerWidth)) + 1);
 				else
 					return (Convert.ToInt32(Math.Ceiling((double) CurrentPage / PagerWidth)));
 			}
@@ -400,8 +400,8 @@ namespace ProEdit2.Design
 				return;
 
 			// This must run before any child is built, because the window, Last and Next all read
-			// Pages. For example, 25 records at 10 per page give 25/10+1 = 3, and 20 records also
-			// give 3. A PageLength of 0 throws.
+			// Pages. RecordCount holds the last zero-based record index, so 25 records at 10 per
+			// page give 24/10+1 = 3, and 20 records give 19/10+1 = 2. A PageLength of 0 throws.
 			Pages = RecordCount / PageLength + 1;
 
 			// A compact drop-down already holds First, Prev, Next and Last as options, so these
