@@ -12,17 +12,17 @@ namespace ProEdit2.Design
     {
         /// <summary>
         /// Returns the CSS for the theme named by styleName, with every "/images/" in it replaced
-        /// by imagePath. styleName must not be null, because ToUpper is called on it before any
-        /// check. An unknown name returns an empty string rather than throwing, so callers cannot
-        /// tell an unknown theme from one with no rules.
+        /// by imagePath. styleName must not be null, because ToUpperInvariant is called on it
+        /// before any check. An unknown name returns an empty string rather than throwing, so
+        /// callers cannot tell an unknown theme from one with no rules.
         /// </summary>
         internal static string GetStyle(string styleName, string imagePath)
         {
             // Matching is case-insensitive only because of this step: "grad_blue", "Grad_Blue" and
-            // "GRAD_BLUE" all become "GRAD_BLUE" and match below. ToUpper follows the current
-            // thread culture, and the mixed-case literals below are upper-cased the same way, so
-            // both sides of each comparison use the same casing rules.
-            styleName = styleName.ToUpper();
+            // "GRAD_BLUE" all become "GRAD_BLUE" and match below. The invariant culture is used,
+            // so a thread culture such as Turkish cannot turn the "i" of a name into another
+            // capital than the "I" of the literals below.
+            styleName = styleName.ToUpperInvariant();
 
             // Each branch keeps the same order of steps: pick the theme string, then swap
             // "/images/" for imagePath. The leading and trailing slashes are consumed, so
@@ -88,7 +88,7 @@ namespace ProEdit2.Design
                 "}" +
                 "a.nfRow2{" +
                 "color:Black;" +
-                "background-color:#Gainsboro;" +
+                "background-color:Gainsboro;" +
                 "}" +
                 ".nfMainEdit{" +
                 "background-color:White;" +
@@ -121,7 +121,7 @@ namespace ProEdit2.Design
                 "}" +
                 "a.nfRow2{" +
                 "color:Black;" +
-                "background-color:#Gainsboro;" +
+                "background-color:Gainsboro;" +
                 "}";
 
         /// <summary>
@@ -1015,14 +1015,11 @@ namespace ProEdit2.Design
 
 
         /// <summary>
-        /// Theme returned for "Mark_3DFunky". It has no image references. Several declarations
-        /// follow a value without a separating semicolon, such as the "border-width:0px" that runs
-        /// straight into "font-family". CSS parsers read text like that as one declaration up to
-        /// the next semicolon, so changing either part changes how both are read. The rest use the
-        /// same light top-left and dark bottom-right border pairing as Grad_Metal.
+        /// Theme returned for "Mark_3DFunky". It has no image references. It uses the same light
+        /// top-left and dark bottom-right border pairing as Grad_Metal.
         /// </summary>
         internal static string Mark_3DFunky = ".nfMainList{" +
-            "\tborder-width:0px" +
+            "\tborder-width:0px;" +
             "\tfont-family:Verdana;" +
             "\tfont-size:10px;" +
             "\t"+
@@ -1048,7 +1045,7 @@ namespace ProEdit2.Design
             "\tfont-size:10px;" +
             "\t}" +
             ".nfMainEdit{" +
-            "\tborder-width:0px" +
+            "\tborder-width:0px;" +
             "\tfont-family:Verdana;" +
             "\tfont-size:10px;" +
             "\tborder-top: 1px solid #FFFFFF;" +
@@ -1301,13 +1298,13 @@ namespace ProEdit2.Design
             "}" +
 
             ".nfMainEdit{" +
-            "\tborder-width:0px" +
+            "\tborder-width:0px;" +
             "\tfont-family:Arial;" +
             "\tfont-size:10px;" +
             "\tborder-top: 1px solid #D0CCB3;" +
             "\tborder-right: 1px solid #D0CCB3;" +
             "\tborder-left: 1px solid #D0CCB3;" +
-            "\tborder-bottom: 1px solid #CD0CCB3;" +
+            "\tborder-bottom: 1px solid #D0CCB3;" +
 
 
             "\t\tborder-collapse: collapse;" +
@@ -1322,7 +1319,7 @@ namespace ProEdit2.Design
             ".nfEdit{" +
             "\tcolor:#333333;" +
             "\tbackground-color :#CDE7FB;" +
-            "\tborder-collapse: border-spacing: 10px" +
+            "\tborder-collapse: border-spacing: 10px;" +
             "" +
             "\tpadding-left:3px;" +
             "\tpadding-top:2px;" +
