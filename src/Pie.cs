@@ -92,10 +92,10 @@ namespace ProEdit2
 
 						if( Names != "" )
 							Names += ",";
-						Names += ed.DefaultTable.Rows[i].Columns[_NameColumn].Value;
+						Names += HttpUtility.UrlEncode(ed.DefaultTable.Rows[i].Columns[_NameColumn].Value);
 					}
 
-					string s = "<img src=\"?NfPieChart=" + UniqueID + "&values=" + Values + "&names=" + HttpUtility.UrlEncode(Names) + "&width=" + _Width.ToString() + "\">";
+					string s = "<img src=\"?NfPieChart=" + UniqueID + "&values=" + Values + "&names=" + Names + "&width=" + _Width.ToString() + "\">";
 					Controls.Add(new LiteralControl(s));
 					base.OnPreRender (e);
 				}
@@ -105,12 +105,13 @@ namespace ProEdit2
 
 		internal static void Render(System.Web.UI.Page page)
 		{
-			System.Collections.Specialized.NameValueCollection values = new System.Collections.Specialized.NameValueCollection();
+			System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>> values = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>>();
 			string[] Values = page.Request["values"].Split(',');
-			string[] Names = page.Request["names"].Split(',');
+			// Each name comes URL-encoded, so the names are split before they are decoded.
+			string[] Names = System.Text.RegularExpressions.Regex.Match(page.Request.RawUrl, "[?&]names=([^&]*)").Groups[1].Value.Split(',');
 			for( int i = 0; i<Values.Length; i++)
 			{
-				values.Add(Names[i], Values[i]);
+				values.Add(new System.Collections.Generic.KeyValuePair<string, string>(HttpUtility.UrlDecode(Names[i]), Values[i]));
 			}
 
 			int width = 200;
@@ -119,17 +120,18 @@ namespace ProEdit2
 				width = int.Parse(page.Request.QueryString["Width"]);
 			}
 			catch{}
+			width = Math.Max(1, Math.Min(width, 2000));
 			CreatePieChart(page, ref values, width);
 		}
 		
 		
-		private static void CreatePieChart(System.Web.UI.Page page, ref System.Collections.Specialized.NameValueCollection values, int width)
+		private static void CreatePieChart(System.Web.UI.Page page, ref System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>> values, int width)
 		{
 			//retrieve the sum of values in the collection and store in the variable total
 			float total = 0;
 			for ( int i = 0; i < values.Count; i++ )
 			{
-				float val = Convert.ToSingle(values[i]);
+				float val = Convert.ToSingle(values[i].Value);
 				total += val;
 			}
 
@@ -169,22 +171,22 @@ namespace ProEdit2
 			System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
 			
 			//draw a filled rectangle spanning the width of the image to provide a white background
-			objGraphics.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.White), 0, 0, width, height);
+			objGraphics.FillRectangle(System.Drawing.Brushes.White, 0, 0, width, height);
 
 			//counter is used in the for loop
 			int counter = 0;
 
-			for ( counter = 0; counter < values.Count; counter++ )
+			for ( counter = 0; total != 0 && counter < values.Count; counter++ )
 			{
 				//define a pie wedge and set its beginning angle, ending angle, and brush (color)
 				objGraphics.FillPie(
 									(System.Drawing.SolidBrush)brushes[counter%brushes.Count], 
 									r, 
 									startingAngle, 
-									System.Convert.ToSingle(values[counter])/total*360
+									System.Convert.ToSingle(values[counter].Value)/total*360
 									);
 				//set the beginning angle of the next wedge of the pie chart
-				startingAngle += System.Convert.ToSingle(values[counter]) / total * 360;
+				startingAngle += System.Convert.ToSingle(values[counter].Value) / total * 360;
 			}
 
 			//format the text for any additional text
@@ -193,7 +195,8 @@ namespace ProEdit2
 			format.LineAlignment = System.Drawing.StringAlignment.Center;
 
 			//draw frame around legend
-			objGraphics.DrawRectangle(new System.Drawing.Pen(System.Drawing.Color.Black, 2), 0, height - legendHeight, width, legendHeight);
+			using(System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black, 2))
+				objGraphics.DrawRectangle(pen, 0, height - legendHeight, width, legendHeight);
 
 			//draw legend
 			for ( counter = 0; counter < values.Count; counter++ )
@@ -205,7 +208,7 @@ namespace ProEdit2
 										10, 
 										10
 										);
-				objGraphics.DrawString(values.Keys[counter] + " - " + Convert.ToString(values[counter]), legendFont, brush, 20, height - legendHeight + legendFont.Height * counter + 1);
+				objGraphics.DrawString(values[counter].Key + " - " + Convert.ToString(values[counter].Value), legendFont, brush, 20, height - legendHeight + legendFont.Height * counter + 1);
 			}
 
 			//draw total
@@ -218,9 +221,14 @@ namespace ProEdit2
 			//save the bitmap to the output stream of page's response, saving it as a jpeg image
 			bitmap.Save(page.Response.OutputStream, System.Drawing.Imaging.ImageFormat.Jpeg);
 
-			//dispose of Graphics and Bitmap class instances
+			//dispose of Graphics and Bitmap class instances and of the drawing tools
 			objGraphics.Dispose();
 			bitmap.Dispose();
+			foreach(System.Drawing.SolidBrush b in brushes)
+				b.Dispose();
+			brush.Dispose();
+			legendFont.Dispose();
+			format.Dispose();
 
 			//stop page rendering
 			page.Response.End();

@@ -79,12 +79,29 @@ namespace ProEdit2.Tests
 				Assert.True(Area(pie, Color.Red) * 2 < Area(pie, Color.Blue));
 			}
 
+			Db.Exec("UPDATE books SET title = 'Book, 01' WHERE id = 1");
 			b = new Browser();
 			string html = b.Get();
 			src = Regex.Match(html, "<img src=\"(\\?NfPieChart=PagesPie[^\"]*)\">").Groups[1].Value;
-			Assert.Contains("&values=110,120,130,140,150,160,170,180,190,200&names=Book+01%2cBook+02", src);
+			Assert.Contains("&values=110,120,130,140,150,160,170,180,190,200&names=Book%2c+01,Book+02", src);
 			using(Bitmap pie = Fetch(b, src))
 				Assert.Equal(200, pie.Width);
+		}
+
+		[Fact]
+		public void PieDrawsRowsOfOneNameAndZeroValuesInABoundedWidth()
+		{
+			Db.Exec("UPDATE books SET title = 'Same' WHERE id IN (1, 25)");
+			Site.Get().Write("PieSame.aspx", Pages.Books("<chart Name=\"c\" ValueColumn=\"pages\" NameColumn=\"title\" ChartType=\"PieChart\"/>", "Where=\"books.id IN (1, 25)\""));
+			Browser b = new Browser("PieSame.aspx");
+			b.Get();
+			string src = Regex.Match(b.Behind("Books"), "<img src=\"(\\?NfPieChart=[^\"]*)\">").Groups[1].Value;
+			using(Bitmap pie = Fetch(b, src))
+				Assert.True(Area(pie, Color.Red) * 2 < Area(pie, Color.Blue));
+			using(Bitmap pie = Fetch(b, src.Replace("&width=150", "&width=100000")))
+				Assert.Equal(2000, pie.Width);
+			using(Bitmap pie = Fetch(b, src.Replace("values=110,350", "values=0,0")))
+				Assert.True(Area(pie, Color.Red) < 500, "no wedge drawn of a zero total");
 		}
 	}
 }
