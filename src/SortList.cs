@@ -84,6 +84,7 @@ namespace ProEdit2
 					this[ColName].Desc=!this[ColName].Desc;
 				else
 				{
+                    int pri = this[ColName].Pri;
                     for(int i=0; i<_Columns.Length;i++)
                     {
                         if(_Columns[i].Pri<0)
@@ -91,7 +92,7 @@ namespace ProEdit2
 
                         // Only columns that were ahead of the promoted one move down; those behind
                         // it keep their place.
-                        if(this[ColName].Pri<_Columns[i].Pri)
+                        if(pri<_Columns[i].Pri)
                             continue;
 
                         _Columns[i].Pri++;

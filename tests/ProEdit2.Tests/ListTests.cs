@@ -84,6 +84,12 @@ namespace ProEdit2.Tests
 			Assert.Equal(new[] { "Book 25", "Book 24" }, Titles(b.Behind("Books")).Take(2));
 			b.Event("Books", "ColumnTitleClick", "[_pk2_authors].name");
 			Assert.Equal("Ada Lovelace", Regex.Match(b.Behind("Books"), "Align=\"Right\">([A-Z][a-z]+ [A-Z][a-z]+)</td>").Groups[1].Value);
+
+			Site.Get().Write("Order.aspx", Pages.Books("", "OrderBy=\"books.available, books.author_id, books.title DESC, books.pages, books.price\""));
+			b = new Browser("Order.aspx");
+			b.Get();
+			b.Event("Books", "ColumnTitleClick", "books.author_id");
+			Assert.Equal("Book 25", Titles(b.Behind("Books"))[0]);
 		}
 
 		[Fact]
