@@ -802,6 +802,7 @@ namespace ProEdit2
 		}
 
 		
+		private string _PostedSearch = null;
 		/// <summary>
 		/// Get or set search
 		/// </summary>
@@ -810,15 +811,14 @@ namespace ProEdit2
 		public string Search
 		{
 			get
-			{	// Returns the new formfield if different from ViewState[Search], else ViewState[Search]
-				if(Page.Request[UniqueID + "_search"] != null)
+			{	// Takes the new formfield once a request if different from ViewState[Search], then returns ViewState[Search]
+				if(Page.Request[UniqueID + "_search"] != null && Page.Request[UniqueID + "_search"] != _PostedSearch)
 				{
+					_PostedSearch = Page.Request[UniqueID + "_search"];
 					if (ViewState["Search"] == null || Page.Request[UniqueID + "_search"] != (string) ViewState["Search"])									
 						Search = Page.Request[UniqueID + "_search"];
-
-					return Page.Request[UniqueID + "_search"];
 				}
-				else if (ViewState["Search"] == null) 
+				if (ViewState["Search"] == null) 
 					return "";
 				else 
 					return (string) ViewState["Search"];
@@ -838,7 +838,8 @@ namespace ProEdit2
 					}
 					catch(Exception ex)
 					{
-						Page.Response.Write(ex.ToString());
+						Errors.Add(HttpUtility.HtmlEncode(ex.Message));
+						return;
 					}
 				}
 				ViewState["Search"] = searchText;

@@ -71,6 +71,10 @@ namespace ProEdit2.Tests
 			Assert.Equal(new[] { "Book 03", "Book 06", "Book 09", "Book 12", "Book 15", "Book 18", "Book 21", "Book 24" }, Titles(b.Behind("Books")));
 			b.Post("", "", "Books_search", "Book 2");
 			Assert.Equal(new[] { "Book 20", "Book 21", "Book 22", "Book 23", "Book 24", "Book 25" }, Titles(b.Behind("Books")));
+			b.Get("events=1");
+			html = b.Post("", "", "Books_search", " Grace ");
+			Assert.Equal(8, Titles(b.Behind("Books")).Length);
+			Assert.Contains("<!--EVENTS SearchChanged,-->", html);
 		}
 
 		[Fact]

@@ -38,6 +38,7 @@ namespace ProEdit2.Tests
 				editor.onBeforeDelete += (s, a) => { Log += "BeforeDelete:" + a.CurrentID + ","; a.Resume = cancel != "BeforeDelete"; };
 				editor.onAfterDelete += (s, a) => { Log += "AfterDelete:" + a.CurrentID + ","; };
 				editor.onExcelExportClick += (s, a) => { Log += "ExcelExportClick,"; a.Resume = cancel != "ExcelExportClick"; };
+				editor.onSearchChanged += (s, a) => { Log += "SearchChanged,"; a.SearchString = a.SearchString.Trim(); };
 			}
 		}
 
