@@ -301,7 +301,7 @@ namespace ProEdit2
 					prop.SetValue(obj, strValue, null);
 				else if (prop.PropertyType.Name.ToUpper() == "INT32")
 					prop.SetValue(obj, (int) int.Parse(strValue), null);
-				else if (prop.PropertyType.Name.ToUpper() == "FLOAT")
+				else if (prop.PropertyType.Name.ToUpper() == "SINGLE")
 					prop.SetValue(obj,(float) float.Parse(strValue), null);
 				else if (prop.PropertyType.Name.ToUpper() == "BOOLEAN")
 					prop.SetValue(obj, (bool) bool.Parse(strValue), null);
@@ -330,7 +330,7 @@ namespace ProEdit2
 					field.SetValue(obj, (string) strValue);
 				else if (field.FieldType.Name.ToUpper() == "INT32")
 					field.SetValue(obj, (int) int.Parse(strValue));
-				else if (field.FieldType.Name.ToUpper() == "FLOAT")
+				else if (field.FieldType.Name.ToUpper() == "SINGLE")
 					field.SetValue(obj,(float) float.Parse(strValue));
 				else if (field.FieldType.Name.ToUpper() == "BOOLEAN")
 					field.SetValue(obj, (bool) bool.Parse(strValue));
@@ -668,15 +668,18 @@ namespace ProEdit2
 					// "P_E1_Orders".
 					if(ParentEditor.Page.Application[((System.Web.UI.Control)ParentEditor.Page).UniqueID + "_" + ParentEditor.UniqueID + "_" + TableName] != null)
 					{
-						ColumnsSettings = (ProEdit2.Collections.ColumnCollection)ParentEditor.Page.Application[((System.Web.UI.Control)ParentEditor.Page).UniqueID + "_" + ParentEditor.UniqueID + "_" + TableName];
-						// The cached collection is shared through Application state, so each
-						// column's Editor is pointed at this request's editor. Foreign-key lookup
-						// tables are marked as not loaded so their rows are fetched again.
-						for(int i=0; i<ColumnsSettings.Count; i++)
+						ProEdit2.Collections.ColumnCollection cached = (ProEdit2.Collections.ColumnCollection)ParentEditor.Page.Application[((System.Web.UI.Control)ParentEditor.Page).UniqueID + "_" + ParentEditor.UniqueID + "_" + TableName];
+						// The cached collection is shared through Application state, so this
+						// request takes copies of its columns, each pointed at this request's
+						// editor. Foreign-key lookup tables are made anew for this request, so
+						// their rows are fetched again.
+						for(int i=0; i<cached.Count; i++)
 						{
+							ColumnsSettings.Add(cached.NoDB(i).Duplicate());
 							ColumnsSettings[i].Editor = ParentEditor;
+							ColumnsSettings[i].SettingsColumn = ColumnsSettings[i];
 							if(ColumnsSettings[i] is ProEdit2.Columns.Foreignkey)
-								((ProEdit2.Columns.Foreignkey)ColumnsSettings[i]).Table.GotData = false;
+								((ProEdit2.Columns.Foreignkey)ColumnsSettings[i])._Table = null;
 						}
 						ParentEditor.Page.Trace.Warn(ParentEditor.UniqueID + " : Loaded cached GetSchema(); <-- From cache");
 						// Markup settings are applied on top of the cached structure.
