@@ -1515,16 +1515,13 @@ namespace ProEdit2
 
 				if(style == null)
 					style = Config.Get("NfStyle", "");
-				
-				if(style == "")
-					return;
 
-				Page.Response.Write("<body><head><title>ProEdit2 Help</title>");				
+				Page.Response.Write("<html><head><title>ProEdit2 Help</title>");				
 				
 				if(style != "")
 					Page.Response.Write("<style type=\"text/css\">" + ProEdit2.Design.Style.GetStyle(style, ImagePath) + "</style>");
 				
-				Page.Response.Write("<body>");
+				Page.Response.Write("</head><body>");
 				Page.Response.Write(ProEdit2.Design.Help.GenerateHelp(ImagePath));
 				Page.Response.Write("</body></html>");
 
@@ -1546,7 +1543,8 @@ namespace ProEdit2
 					Page.Response.Clear();
 					Page.Response.ContentType = "image/jpeg";
 					System.Drawing.Image img = (System.Drawing.Image)Page.Session[Page.Request["NfChart"]];
-					img.Save(Page.Response.OutputStream, ImageFormat.Jpeg);
+					if(img != null)
+						img.Save(Page.Response.OutputStream, ImageFormat.Jpeg);
 					Page.Response.End();
 				}
 				else
@@ -1720,7 +1718,7 @@ namespace ProEdit2
 					DebugString +=	"<td>" + DefaultTable.ColumnsSettings[i].OldValue; 
 					try
 					{
-						if(DefaultTable.Rows[0].Columns[i] is Foreignkey)
+						if(DefaultTable.ColumnsSettings[i] is Foreignkey)
 							DebugString += "<br>ID:" + (((ProEdit2.Columns.Foreignkey)DefaultTable.ColumnsSettings[i]).OldValueID); 
 					}
 					catch {}
@@ -1729,7 +1727,7 @@ namespace ProEdit2
 
 					try
 					{
-						if(DefaultTable.Rows[0].Columns[i] is Foreignkey)
+						if(DefaultTable.ColumnsSettings[i] is Foreignkey)
 							DebugString += "<br>ID:" + (((ProEdit2.Columns.Foreignkey)DefaultTable.ColumnsSettings[i]).ValueID); 
 					}
 					catch {}

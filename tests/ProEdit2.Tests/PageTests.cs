@@ -64,7 +64,7 @@ namespace ProEdit2.Tests
 			Assert.Contains("name=\"Books_search\"", b.Event("Books", "refresh"));
 
 			string help = b.Fetch("ShowHelp=true").Text;
-			Assert.StartsWith("<body><head><title>ProEdit2 Help</title><style type=\"text/css\">.nfMainList{", help);
+			Assert.StartsWith("<html><head><title>ProEdit2 Help</title><style type=\"text/css\">.nfMainList{", help);
 			Assert.Contains("Shows this page.", help);
 		}
 
