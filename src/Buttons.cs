@@ -35,9 +35,9 @@ namespace ProEdit2
 			// follows "#" and jumps to the top of the page.
 			string LinkText = "<a " + alt + " " + css + " href=\"#\" OnClick=\"";
 			// The postback runs only if the user confirms. The text is placed inside single quotes
-			// in the script.
+			// in the script, encoded for the script and then for the attribute.
 			if(ConfirmText!=null)
-				LinkText+="if (confirm('"+ConfirmText+"')) ";
+				LinkText+="if (confirm('"+System.Web.HttpUtility.HtmlAttributeEncode(System.Web.HttpUtility.JavaScriptStringEncode(ConfirmText))+"')) ";
 
 			LinkText+= postback;
 

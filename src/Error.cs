@@ -95,7 +95,7 @@ namespace ProEdit2
 
 		/// <summary>
 		/// Builds an HTML table of every server variable, session value and cookie for the request,
-		/// each HTML-encoded. A null session value or cookie value makes ToString throw.
+		/// each HTML-encoded; a null session value shows as an empty cell.
 		/// </summary>
 		internal static string QueryDebug(System.Web.UI.Page Page)
 		{
@@ -114,7 +114,7 @@ namespace ProEdit2
 			foreach(string e in Page.Session.Contents)
 			{
 				Debug = Debug + "<tr><td width=200>" + HttpUtility.HtmlEncode(e) + "</td>";
-				Debug = Debug + "<td>" + HttpUtility.HtmlEncode(Page.Session[e].ToString()) + "</td></tr>\r\n";
+				Debug = Debug + "<td>" + HttpUtility.HtmlEncode(System.Convert.ToString(Page.Session[e])) + "</td></tr>\r\n";
 			}
 			
 			Debug+="<tr><td colspan=2><b>Cookies (There are "+Page.Request.Cookies.Count+" cookies)</b></td>\r\n";

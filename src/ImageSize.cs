@@ -86,6 +86,7 @@ namespace ProEdit2
 			System.IO.MemoryStream	ms = new System.IO.MemoryStream();
 			System.Drawing.Bitmap bm = new System.Drawing.Bitmap(image, width, height);
 			bm.Save(ms, image.RawFormat);
+			bm.Dispose();
 			System.Drawing.Image newImage = System.Drawing.Image.FromStream(ms);
 			return newImage;
 		}

@@ -206,17 +206,22 @@ namespace ProEdit2
 		/// <summary>
 		/// Any element or node carrying a value attribute sets the sentence named after the node;
 		/// nesting is not taken into account. The external resolver is switched off so that outside
-		/// resources are not fetched. If parsing throws, the reader is not closed.
+		/// resources are not fetched. The reader is closed also when parsing throws.
 		/// </summary>
 		internal void LoadXml(string file)
 		{
 			XmlTextReader r = new XmlTextReader(file);
-			r.XmlResolver = null;
-			while (r.Read()) 
-				if(r.GetAttribute("value")!=null && r.Name.Length>0)
-					SetSentence(r.Name,r.GetAttribute("value"));
-            
-			r.Close();
+			try
+			{
+				r.XmlResolver = null;
+				while (r.Read()) 
+					if(r.GetAttribute("value")!=null && r.Name.Length>0)
+						SetSentence(r.Name,r.GetAttribute("value"));
+			}
+			finally
+			{
+				r.Close();
+			}
 		}
 	}
 }

@@ -17,9 +17,8 @@ namespace ProEdit2.Collections
 
 		private int AddError(Control parent, string errorMessage, bool critical,  ErrorStyles errorStyle)
 		{
-			// The errorStyle argument is not used; every error takes the collection's default
-			// style. Parent must be set, or the trace call throws.
-			Error e = new Error(parent,errorMessage,critical,ErrorStyle);
+			// Parent must be set, or the trace call throws.
+			Error e = new Error(parent,errorMessage,critical,errorStyle);
 			Parent.Page.Trace.Warn(e.Message);
 			return List.Add( e );
 		}

@@ -75,20 +75,26 @@ namespace ProEdit2.Util
 			string sql = "SELECT " + top + " " + column + rest;
 			
 			Query query = Query.ExecuteReader(sql,editor.RealConnectionString);
-			if(query.Read())
+			try
 			{
-				// A NULL column is served as noimage.gif from ImagePath.
-				if(query.IsDBNull(0))
+				if(query.Read())
 				{
+					// A NULL column is served as noimage.gif from ImagePath.
+					if(query.IsDBNull(0))
+					{
 
-					imgbytes=GetFile(page.Server.MapPath(editor.ImagePath) +"//noimage.gif");
+						imgbytes=GetFile(page.Server.MapPath(editor.ImagePath) +"//noimage.gif");
+					}
+					else
+						imgbytes=(byte[])query[0];
+
+
 				}
-				else
-					imgbytes=(byte[])query[0];
-
-
 			}
-			query.Close();
+			finally
+			{
+				query.Close();
+			}
 
 			// If no row matches, the body stays empty.
 			if(imgbytes!=null)
