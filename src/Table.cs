@@ -663,12 +663,12 @@ namespace ProEdit2
 				bool loadedFromCache = false;
 				if(CacheStructure)
 				{
-					// The cache key combines the page's UniqueID, the editor's UniqueID and the
-					// table name. For example, page "P", editor "E1" and table "Orders" give
-					// "P_E1_Orders".
-					if(ParentEditor.Page.Application[((System.Web.UI.Control)ParentEditor.Page).UniqueID + "_" + ParentEditor.UniqueID + "_" + TableName] != null)
+					// The cache key combines the page's path, the editor's UniqueID and the
+					// table name. For example, page "~/P.aspx", editor "E1" and table "Orders"
+					// give "~/P.aspx_E1_Orders".
+					if(ParentEditor.Page.Application[ParentEditor.Page.AppRelativeVirtualPath + "_" + ParentEditor.UniqueID + "_" + TableName] != null)
 					{
-						ProEdit2.Collections.ColumnCollection cached = (ProEdit2.Collections.ColumnCollection)ParentEditor.Page.Application[((System.Web.UI.Control)ParentEditor.Page).UniqueID + "_" + ParentEditor.UniqueID + "_" + TableName];
+						ProEdit2.Collections.ColumnCollection cached = (ProEdit2.Collections.ColumnCollection)ParentEditor.Page.Application[ParentEditor.Page.AppRelativeVirtualPath + "_" + ParentEditor.UniqueID + "_" + TableName];
 						// The cached collection is shared through Application state, so this
 						// request takes copies of its columns, each pointed at this request's
 						// editor. Foreign-key lookup tables are made anew for this request, so
@@ -705,7 +705,7 @@ namespace ProEdit2
 
 				// The collection stored here includes the markup settings just applied.
 				if(CacheStructure)
-					ParentEditor.Page.Application[((System.Web.UI.Control)ParentEditor.Page).UniqueID + "_" + ParentEditor.UniqueID + "_" + TableName] = ColumnsSettings;
+					ParentEditor.Page.Application[ParentEditor.Page.AppRelativeVirtualPath + "_" + ParentEditor.UniqueID + "_" + TableName] = ColumnsSettings;
 
 				ParentEditor.Page.Trace.Warn(ParentEditor.UniqueID + " : Finish GetSchema();");
 			}

@@ -59,6 +59,15 @@ namespace ProEdit2.Tests
 			site.Write("NoName.aspx", Pages.Books("<varchar Title=\"Nameless\"/>"));
 			Assert.Contains("Propertyname not found: Colour", new Browser("BadAttribute.aspx").Get());
 			Assert.Contains("Columns must have a name.", new Browser("NoName.aspx").Get());
+
+			string cache = "<script runat=\"server\">void Page_PreInit(object s, EventArgs e) { Books.DefaultTable.CacheStructure = true; }</script>";
+			site.Write("CacheA.aspx", Pages.Books("<varchar Name=\"title\" Title=\"Name A\"/>").Replace("<html>", cache + "<html>"));
+			site.Write("CacheB.aspx", Pages.Books("").Replace("<html>", cache + "<html>"));
+			Assert.Contains("name=\"Books_search\"", new Browser("CacheA.aspx").Get());
+			Browser b = new Browser("CacheB.aspx");
+			b.Get();
+			b.Event("Books", "RecordClick", "", "1");
+			Assert.DoesNotContain("Name A", b.Behind("Books"));
 		}
 
 		[Fact]
