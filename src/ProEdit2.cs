@@ -216,7 +216,7 @@ namespace ProEdit2
 		public ProEdit2.Columns.Column Column;
 		/// <summary>Set this to true if you do not desire any SQL escalation of this column</summary>
 		public bool Ignore=false;
-		/// <summary>If SQL parameters is not used, ProEdit will by default add apostrophs around your value. Set this to false if this is not what you need</summary>
+		/// <summary>If SQL parameters is not used, ProEdit will by default add apostrophs around your value. Set this to false for a number, which then goes to the database as a parameter; NULL and getdate() stay in the SQL as they are</summary>
 		public bool AddApostroph=true;
 		/// <summary>This value is the value sent to the database server. Changing this value will not have any effect on the record being edited. This value is always ignored, 
 		/// however, if you specify the parameter object property</summary>

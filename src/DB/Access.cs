@@ -18,7 +18,8 @@ namespace ProEdit2.DB
 	{
 		#region Update/Insert/Delete
 
-		private string BuildPKWhere(Table table, string columnIDs)
+		/// <summary>The key values go into values, in the order of the ? marks.</summary>
+		private string BuildPKWhere(Table table, string columnIDs, System.Collections.ArrayList values)
 		{
 
 			try
@@ -26,11 +27,8 @@ namespace ProEdit2.DB
                 columnIDs = columnIDs.Replace(",,", "\b");
 				if(columnIDs.IndexOf(",") < 1)
 				{
-					string addApostroph = "'";
-					if(!table.ColumnsSettings.GetPrimarykey().AddApostroph)
-						addApostroph = "";
-
-					return "[" + table.TableName + "].[" + table.ColumnsSettings.GetPrimarykey().Name + "] = " + addApostroph + columnIDs.Replace("\b" , ",").Replace("'" , "''") + addApostroph;
+					values.Add(columnIDs.Replace("\b" , ","));
+					return "[" + table.TableName + "].[" + table.ColumnsSettings.GetPrimarykey().Name + "] = ?";
 				}
 				else
 				{
@@ -42,11 +40,8 @@ namespace ProEdit2.DB
 						if(where != "")
 							where += " AND ";
 
-						string addApostroph = "'";
-						if(!pks[i].AddApostroph)
-							addApostroph = "";
-					
-						where += "[" + pks[i].Name + "] = " + addApostroph + columns[i].Replace("\b" , ",").Replace("[emptystring]" , "").Replace("'" , "''") + addApostroph;
+						values.Add(columns[i].Replace("\b" , ",").Replace("[emptystring]" , ""));
+						where += "[" + pks[i].Name + "] = ?";
 					}
 					return where;
 				}
@@ -110,7 +105,8 @@ namespace ProEdit2.DB
             String strSQL = "";
 			try
 			{
-                strSQL = "UPDATE [" + row.ParentTable.TableName + "] SET {0} WHERE " + this.BuildPKWhere(row.ParentTable, ColumnID);
+				System.Collections.ArrayList keys = new System.Collections.ArrayList();
+                strSQL = "UPDATE [" + row.ParentTable.TableName + "] SET {0} WHERE " + this.BuildPKWhere(row.ParentTable, ColumnID, keys);
 				System.Text.StringBuilder columnsSQL = new StringBuilder();
 				for(int i=0;i<row.Columns.Count;i++)
 				{
@@ -126,7 +122,13 @@ namespace ProEdit2.DB
 						addApostroph = "'";
 						if(!e.AddApostroph)
 							addApostroph = "";
-						columnsSQL.Append("[" + row.Columns[i].Name + "] = " + addApostroph + e.Value.Replace("'" , "''") + addApostroph);
+						string value = addApostroph + e.Value.Replace("'" , "''") + addApostroph;
+						if(IsParameter(e))
+						{
+							value = "?";
+							command.Parameters.AddWithValue("?", e.Value);
+						}
+						columnsSQL.Append("[" + row.Columns[i].Name + "] = " + value);
 						columnsSQL.Append(",");
 					}
 					else if(e.Parameter != null)
@@ -144,6 +146,8 @@ namespace ProEdit2.DB
 					return true;
 				}
 				columnsSQL.Length -= 1;
+				foreach(object key in keys)
+					command.Parameters.AddWithValue("?", key);
 				strSQL = String.Format(strSQL , columnsSQL);
 
 				row.ParentTable.ParentEditor.DebugString += "<b>Access.UpdateColumn</b> - " + strSQL + "<br>";
@@ -229,9 +233,15 @@ namespace ProEdit2.DB
 					if(!e.AddApostroph)
 						addApostroph = "";
 
+					string value = addApostroph + e.Value.Replace("'" , "''") + addApostroph;
+					if(IsParameter(e))
+					{
+						value = "?";
+						command.Parameters.AddWithValue("?", e.Value);
+					}
 					strColumns.Append("[" + row.Columns[i].Name  + "]");
 					strColumns.Append(",");
-					strValues.Append(addApostroph + e.Value.Replace("'" , "''") + addApostroph);
+					strValues.Append(value);
 					strValues.Append(",");
 				}
 				else if(e.Parameter != null)
@@ -288,13 +298,14 @@ namespace ProEdit2.DB
 		public override void DeleteColumn(Table table, string columnID)
 		{
  		
-			string strSQL	= "DELETE FROM [" + table.TableName + "] WHERE " + this.BuildPKWhere(table, columnID);
+			System.Collections.ArrayList keys = new System.Collections.ArrayList();
+			string strSQL	= "DELETE FROM [" + table.TableName + "] WHERE " + this.BuildPKWhere(table, columnID, keys);
 
 			table.ParentEditor.DebugString += "<b>Access.DeleteColumn</b> - " + strSQL + "<br>";
 
 			try
 			{
-				AccessQuery.ExecuteNonQuery(strSQL, table.ConnectionString);
+				AccessQuery.ExecuteNonQuery(strSQL, table.ConnectionString, keys.ToArray());
 			}
 			catch(Exception ex)
 			{
@@ -318,7 +329,8 @@ namespace ProEdit2.DB
 
 		public override int RecordCount(Table table)
 		{		
-			string strWhere 	= this.BuildWhere(table);
+			System.Collections.ArrayList values = new System.Collections.ArrayList();
+			string strWhere 	= this.BuildWhere(table, values);
 			string strSQL 		= "SELECT COUNT(1) FROM [" + table.TableName + "]" + strWhere;
 
 			table.ParentEditor.DebugString += "<b>Access.RecordCount</b> - " + strSQL + "<br>";
@@ -326,7 +338,7 @@ namespace ProEdit2.DB
 			int recordCount = 0;
 			try
 			{
-				recordCount = int.Parse(AccessQuery.ExecuteScalar(strSQL, table.ConnectionString).ToString());
+				recordCount = int.Parse(AccessQuery.ExecuteScalar(strSQL, table.ConnectionString, values.ToArray()).ToString());
 			}
 			catch
 			{
@@ -528,7 +540,8 @@ namespace ProEdit2.DB
 			}
 		}
 
-		private string BuildWhere(Table table)
+		/// <summary>The key values go into values, in the order of the ? marks.</summary>
+		private string BuildWhere(Table table, System.Collections.ArrayList values)
 		{
 			System.Collections.Specialized.NameValueCollection whereClause = new System.Collections.Specialized.NameValueCollection();
 
@@ -536,7 +549,7 @@ namespace ProEdit2.DB
 			{
 				if(table.ParentEditor.CurrentID != null)
 				{
-					whereClause.Add("GETCURRENT",	this.BuildPKWhere(table , table.ParentEditor.CurrentID));
+					whereClause.Add("GETCURRENT",	this.BuildPKWhere(table , table.ParentEditor.CurrentID, values));
 				}
 				else
 				{
@@ -563,11 +576,8 @@ namespace ProEdit2.DB
 						if(keyColumn == null)
 							table.ParentEditor.Errors.Add(table.ParentEditor.GetSentence("Err_NorequiredEditor"),true);
 
-						string addApostroph = "'";
-						if(!table.ParentEditor.RequiredProEdit.DefaultTable.ColumnsSettings.GetPrimarykey().AddApostroph)
-							addApostroph = "";
-
-						whereClause.Add("REQUIREDEDITOR" ,	"[" + table.TableName + "].[" + keyColumn + "] = " + addApostroph + table.ParentEditor.RequiredProEdit.CurrentID + addApostroph);
+						values.Add(table.ParentEditor.RequiredProEdit.CurrentID);
+						whereClause.Add("REQUIREDEDITOR" ,	"[" + table.TableName + "].[" + keyColumn + "] = ?");
 					}
 
 				}
@@ -626,7 +636,8 @@ namespace ProEdit2.DB
 
 		public override void GetData(Table table)
 		{
-			string strWhere = this.BuildWhere(table);
+			System.Collections.ArrayList values = new System.Collections.ArrayList();
+			string strWhere = this.BuildWhere(table, values);
 
 			string Select = "";
 			if(table.ParentEditor.PageLength != 0)
@@ -708,7 +719,7 @@ namespace ProEdit2.DB
 			Query myReader;
 			try
 			{
-				myReader = AccessQuery.ExecuteReader(selectStatement, table.ConnectionString);
+				myReader = AccessQuery.ExecuteReader(selectStatement, table.ConnectionString, values.ToArray());
 			}
 			catch
 			{

@@ -68,6 +68,15 @@ namespace ProEdit2.DB
 		}
 
 		/// <summary>
+		/// A value that a column leaves unquoted (a number) goes into the statement as a
+		/// parameter; the SQL words NULL and getdate() that the columns give stay in it.
+		/// </summary>
+		internal static bool IsParameter(ColumnUpdateInsertEventArgs e)
+		{
+			return !e.AddApostroph && e.Value != "NULL" && e.Value != "getdate()";
+		}
+
+		/// <summary>
 		/// Repeatedly strips one matching outer pair of parentheses or single quotes, trimming
 		/// after each strip. For example, "(('abc'))" becomes "abc".
 		/// </summary>

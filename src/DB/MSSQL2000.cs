@@ -93,7 +93,13 @@ namespace ProEdit2.DB
 						string app = "'";
 						if (!c.AddApostroph)
 							app = "";
-						comboList.Append("[" + row.Columns[i].Name + "] = " + app + c.Value.Replace("'","''") + app);
+						string value = app + c.Value.Replace("'","''") + app;
+						if (IsParameter(c))
+						{
+							value = "@value" + i.ToString();
+							cmd.Parameters.AddWithValue(value, c.Value);
+						}
+						comboList.Append("[" + row.Columns[i].Name + "] = " + value);
 						comboList.Append(",");
 					}
 					else if (c.Parameter != null)
@@ -182,9 +188,15 @@ namespace ProEdit2.DB
 					string app = "'";
 					if (!c.AddApostroph)
 						app = "";
+					string value = app + c.Value.Replace("'", "''") + app;
+					if (IsParameter(c))
+					{
+						value = "@value" + i.ToString();
+						cmd.Parameters.AddWithValue(value, c.Value);
+					}
 					colList.Append("[" + row.Columns[i].Name + "]");
 					colList.Append(",");
-					valList.Append(app + c.Value.Replace("'", "''") + app);
+					valList.Append(value);
 					valList.Append(",");
 				}
 				else if (c.Parameter != null)
@@ -204,7 +216,7 @@ namespace ProEdit2.DB
 				query += "SET NOCOUNT OFF ";
 			query = "INSERT INTO [" + row.ParentTable.TableName + "]({0}) VALUES({1})";
 			if(hasIdent)
-				query += " SELECT @@IDENTITY SET NOCOUNT ON";
+				query += " SELECT SCOPE_IDENTITY() SET NOCOUNT ON";
 			string ret = "0";
 			query = string.Format(query, colList.ToString(), valList.ToString());
 			row.ParentTable.ParentEditor.DebugString += "<b>MSSQL2000.InsertColumn</b> - " + query + "<br>";

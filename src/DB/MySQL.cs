@@ -156,7 +156,13 @@ namespace ProEdit2.DB
 						string quote = "'";
 						if(!columnUpdateInsertEventarg.AddApostroph)
 							quote = "";
-						tmp.Append("" + row.Columns[counter].Name + " = " + quote + EscapeValue(columnUpdateInsertEventarg.Value) + quote);
+						string value = quote + EscapeValue(columnUpdateInsertEventarg.Value) + quote;
+						if(IsParameter(columnUpdateInsertEventarg))
+						{
+							value = "@value" + counter.ToString();
+							cmd.Parameters.AddWithValue(value, columnUpdateInsertEventarg.Value);
+						}
+						tmp.Append("" + row.Columns[counter].Name + " = " + value);
 						tmp.Append(",");
 					}
 					else if(columnUpdateInsertEventarg.Parameter != null)
@@ -254,9 +260,15 @@ namespace ProEdit2.DB
 					string quote = "'";
 					if(!columnUpdateInsertEventarg.AddApostroph)
 						quote = "";
+					string parameter = quote + EscapeValue(columnUpdateInsertEventarg.Value) + quote;
+					if(IsParameter(columnUpdateInsertEventarg))
+					{
+						parameter = "@value" + counter.ToString();
+						cmd.Parameters.AddWithValue(parameter, columnUpdateInsertEventarg.Value);
+					}
 					columnName.Append("" + row.Columns[counter].Name + "");
 					columnName.Append(",");
-					value.Append(quote + EscapeValue(columnUpdateInsertEventarg.Value) + quote);
+					value.Append(parameter);
 					value.Append(",");
 				}
 				else if(columnUpdateInsertEventarg.Parameter != null)

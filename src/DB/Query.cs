@@ -14,11 +14,10 @@ namespace ProEdit2
 		private IDbConnection Connection;
 		private IDataReader Reader;
 
-		internal Query(IDbConnection connection, string sql)
+		internal Query(IDbConnection connection, string sql, params object[] values)
 		{
 			Connection = connection;
-			IDbCommand command = connection.CreateCommand();
-			command.CommandText = sql;
+			IDbCommand command = Command(connection, sql, values);
 			connection.Open();
 			try
 			{
@@ -63,12 +62,27 @@ namespace ProEdit2
 		}
 
 		/// <summary>
-		/// Runs a statement without a result set (scalar false) or returns its first value.
+		/// A command of the statement with the values as its parameters, in their order.
 		/// </summary>
-		internal static object Execute(IDbConnection connection, string sql, bool scalar)
+		private static IDbCommand Command(IDbConnection connection, string sql, object[] values)
 		{
 			IDbCommand command = connection.CreateCommand();
 			command.CommandText = sql;
+			foreach(object value in values)
+			{
+				IDbDataParameter parameter = command.CreateParameter();
+				parameter.Value = value;
+				command.Parameters.Add(parameter);
+			}
+			return command;
+		}
+
+		/// <summary>
+		/// Runs a statement without a result set (scalar false) or returns its first value.
+		/// </summary>
+		internal static object Execute(IDbConnection connection, string sql, bool scalar, params object[] values)
+		{
+			IDbCommand command = Command(connection, sql, values);
 			connection.Open();
 			try
 			{
@@ -160,19 +174,20 @@ namespace ProEdit2
 			return new OleDbConnection(connectionString);
 		}
 
-		public static Query ExecuteReader(string sql, string connectionString)
+		/// <summary>The values fill the statement's ? marks, in their order.</summary>
+		public static Query ExecuteReader(string sql, string connectionString, params object[] values)
 		{
-			return new Query(Connect(connectionString), sql);
+			return new Query(Connect(connectionString), sql, values);
 		}
 
-		public static int ExecuteNonQuery(string sql, string connectionString)
+		public static int ExecuteNonQuery(string sql, string connectionString, params object[] values)
 		{
-			return (int)Query.Execute(Connect(connectionString), sql, false);
+			return (int)Query.Execute(Connect(connectionString), sql, false, values);
 		}
 
-		public static object ExecuteScalar(string sql, string connectionString)
+		public static object ExecuteScalar(string sql, string connectionString, params object[] values)
 		{
-			return Query.Execute(Connect(connectionString), sql, true);
+			return Query.Execute(Connect(connectionString), sql, true, values);
 		}
 	}
 

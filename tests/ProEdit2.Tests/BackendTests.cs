@@ -18,22 +18,26 @@ namespace ProEdit2.Tests
 		}
 
 		[Fact]
-		public void SqlServerBuildsListSearchPageAndKeyLookup()
+		public void SqlServerBuildsListSearchPageKeyLookupAndSaves()
 		{
 			string server = "Server=sql.invalid;Database=shop;User Id=u;Password=p";
 			Assert.Equal("MSSQL2000: SELECT TOP 10 [books].[id], [books].[title] FROM [books]", Sql(server));
 			Assert.Equal("MSSQL2000: SELECT TOP 20 [books].[id], [books].[title] FROM [books] WHERE ( books.[title] LIKE '%O''Brien%' ) ORDER BY [books].[title] DESC",
 				Sql(server, "&page=2&search=O'Brien&order=[books].[title] DESC"));
 			Assert.Equal("MSSQL2000: SELECT [books].[id], [books].[title] FROM [books] WHERE [books].[id] = '5'", Sql(server, "&current=5"));
+			server = "Server=127.0.0.1,9;Database=shop;User Id=u;Password=p";
+			Assert.Equal("MSSQL2000: INSERT INTO [books]([title],[pages]) VALUES('Ann',@value2) SELECT SCOPE_IDENTITY() SET NOCOUNT ON", Sql(server, "&save=42"));
+			Assert.Equal("MSSQL2000: UPDATE [books] SET [title] = 'Ann',[pages] = @value2 WHERE [books].[id] = '7'", Sql(server, "&save=42&current=7"));
 		}
 
 		[Fact]
-		public void AccessBuildsListSearchPageAndKeyLookup()
+		public void AccessBuildsListSearchPageKeyLookupAndChildRows()
 		{
 			string access = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=shop.mdb";
 			Assert.Equal("Access: SELECT TOP 10 [books].[id], [books].[title] FROM [books]", Sql(access));
 			Assert.Equal("Access: SELECT TOP 30 [books].[id], [books].[title] FROM [books] WHERE ( books.[title] LIKE '%x%' )", Sql(access, "&page=3&search=x"));
-			Assert.Equal("Access: SELECT [books].[id], [books].[title] FROM [books] WHERE [books].[id] = 7", Sql(access, "&current=7"));
+			Assert.Equal("Access: SELECT [books].[id], [books].[title] FROM [books] WHERE [books].[id] = ?", Sql(access, "&current=7"));
+			Assert.Equal("Access: SELECT COUNT(1) FROM [books] WHERE [books].[author_id] = ?", Sql(access, "&parent=3"));
 		}
 
 		[Fact]
