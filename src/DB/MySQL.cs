@@ -438,10 +438,8 @@ namespace ProEdit2.DB
 			table.ParentEditor.DebugString += "<b>MySQL.LoadColumns</b><br>";
 			Query dr = MySqlQuery.ExecuteReader("SHOW Columns FROM " + table.TableName + ";", table.ConnectionString);
 			
-			int counter = 0;
 			while(dr.Read())
 			{
-				counter++;
 				DataBaseColumnInformation DBCInfo = new DataBaseColumnInformation();
 				DBCInfo.ColumnName = dr[0].ToString();
 				DBCInfo.DataType   = dr[1].ToString().Split("(".ToCharArray())[0];
@@ -464,7 +462,7 @@ namespace ProEdit2.DB
 				bool pk = dr[3].ToString().ToUpper() == "PRI";
 				DBCInfo.Primarykey = pk;
 
-				DBCInfo.Identity = counter == 1;
+				DBCInfo.Identity = dr[5].ToString().ToLower().IndexOf("auto_increment") >= 0;
 				
 				if(table.ParentEditor.Language == LanguageType.Norwegian)
 					DBCInfo.Title     = DBCInfo.Title.Replace("oe","ø").Replace("aa","å").Replace("ae","æ");

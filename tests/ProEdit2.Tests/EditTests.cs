@@ -47,6 +47,17 @@ namespace ProEdit2.Tests
 		}
 
 		[Fact]
+		public void NewRecordKeepsAFirstKeyThatIsNoIdentity()
+		{
+			Site.Get().Write("BookTags.aspx", Pages.Books("").Replace("Table=\"books\"", "Table=\"book_tags\""));
+			Browser b = new Browser("BookTags.aspx");
+			b.Get();
+			b.Event("Books", "NewRecordClick");
+			b.Post("Books", "RecordUpdateClick\b", "Books________book_id", "3", "Books________tag_id", "1");
+			Assert.Equal(1L, Db.Scalar("SELECT COUNT(*) FROM book_tags WHERE book_id = 3 AND tag_id = 1"));
+		}
+
+		[Fact]
 		public void InvalidFieldsShowTheirMessageAndWriteNothing()
 		{
 			Browser b = new Browser();
