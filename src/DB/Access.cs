@@ -257,8 +257,11 @@ namespace ProEdit2.DB
 				}
 			}
 
-			strColumns.Length -= 1;
-			strValues.Length -= 1; 
+			if(strColumns.Length > 0)
+			{
+				strColumns.Length -= 1;
+				strValues.Length -= 1; 
+			}
 
 			strSQL += "INSERT INTO [" + row.ParentTable.TableName + "]({0}) VALUES({1})";
 

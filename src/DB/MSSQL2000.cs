@@ -210,8 +210,11 @@ namespace ProEdit2.DB
 					cmd.Parameters["@image" + i.ToString()].Value = br.ReadBytes((int)br.BaseStream.Length);
 				}
 			}
-			colList.Length -= 1;
-			valList.Length -= 1;
+			if (colList.Length > 0)
+			{
+				colList.Length -= 1;
+				valList.Length -= 1;
+			}
 			if(hasIdent)
 				query += "SET NOCOUNT OFF ";
 			query = "INSERT INTO [" + row.ParentTable.TableName + "]({0}) VALUES({1})";

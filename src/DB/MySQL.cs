@@ -283,8 +283,11 @@ namespace ProEdit2.DB
 					cmd.Parameters["@image" + counter.ToString()].Value = br.ReadBytes((int)br.BaseStream.Length);
 				}
 			}
-			columnName.Length = columnName.Length - 1;
-			value.Length = value.Length - 1;
+			if(columnName.Length > 0)
+			{
+				columnName.Length = columnName.Length - 1;
+				value.Length = value.Length - 1;
+			}
 			sqlstring = "INSERT INTO " + row.ParentTable.TableName + "({0}) VALUES({1});";
 			string resultValue= "0";
 			sqlstring = String.Format(sqlstring,columnName.ToString(),value.ToString());

@@ -58,6 +58,17 @@ namespace ProEdit2.Tests
 		}
 
 		[Fact]
+		public void NewRecordWithEveryValueTakenAwayShowsTheDatabaseError()
+		{
+			Site.Get().Write("NoValues.aspx", Pages.Books("<varchar Name=\"title\"/>", "OnonBeforeUpdateInsert=\"NoValues\"").Replace("<html>",
+				"<script runat=\"server\">void NoValues(object s, ProEdit2.ColumnUpdateInsertEventArgsCollection a) { foreach(ProEdit2.ColumnUpdateInsertEventArgs c in a) c.Value = null; }</script><html>"));
+			Browser b = new Browser("NoValues.aspx");
+			b.Get();
+			b.Event("Books", "NewRecordClick");
+			Assert.Equal("Field 'title' doesn't have a default value<br>", Errors(b.Post("Books", "RecordUpdateClick\b", "Books____title", "Zed")));
+		}
+
+		[Fact]
 		public void InvalidFieldsShowTheirMessageAndWriteNothing()
 		{
 			Browser b = new Browser();
