@@ -537,7 +537,7 @@ namespace ProEdit2.DB
 					else
 						where += " " + table.TableName + ".[" + col.Name + "] LIKE '%" + Search.Replace("'" , "''") + "%' ";
 				}
-				where += " ) ";
+				where += isFirst ? " 1=0 " : " ) ";
 
 				return where;
 			}

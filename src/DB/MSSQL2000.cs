@@ -81,7 +81,7 @@ namespace ProEdit2.DB
 			string query = "";
 			try
 			{
-				query = "UPDATE [" + row.ParentTable.TableName + "] SET {0} WHERE " + this.BuildPKWhere(row.ParentTable, ColumnID);
+				query = "UPDATE [" + row.ParentTable.TableName + "] SET {0} WHERE " + this.BuildPKWhere(row.ParentTable, ColumnID).Replace("{", "{{").Replace("}", "}}");
 				System.Text.StringBuilder comboList = new System.Text.StringBuilder();
 				for (int i = 0; i < row.Columns.Count; i++)
 				{
@@ -438,7 +438,7 @@ namespace ProEdit2.DB
 						where += @" " + table.TableName + ".[" + c.Name + "] LIKE '%" + Search + "%' ";
 				}
 			}
-			where += " ) ";
+			where += first ? " 1=0 " : " ) ";
 			return where;
 		}
 		private string BuildWhere(Table table)

@@ -141,7 +141,7 @@ namespace ProEdit2.DB
 
 			try
 			{
-				sqlstring = "UPDATE " + row.ParentTable.TableName + " SET {0} WHERE " + this.BuildPKWhere(row.ParentTable, ColumnID);
+				sqlstring = "UPDATE " + row.ParentTable.TableName + " SET {0} WHERE " + this.BuildPKWhere(row.ParentTable, ColumnID).Replace("{","{{").Replace("}","}}");
 
 				//BYTES
 				StringBuilder tmp = new StringBuilder();
@@ -545,7 +545,7 @@ namespace ProEdit2.DB
 					result += " " + table.TableName + "." + column.Name + " LIKE '%" + Search + "%' ";
 				}
 			}
-			result += " ) ";
+			result += firstColumn ? " 1=0 " : " ) ";
 			return result;
 		}
 
