@@ -159,6 +159,7 @@ namespace ProEdit2.DB
 			}
 			catch(Exception ex)
 			{
+				command.Connection.Close();
 				row.ParentTable.ParentEditor.Errors.Add(ex.Message, true);
 				return false;
 			}
@@ -288,7 +289,10 @@ namespace ProEdit2.DB
 			}
 			catch(Exception ex)
 			{
+				if(command.Connection != null)
+					command.Connection.Close();
 				row.ParentTable.ParentEditor.Errors.Add(ex.Message, true);
+				return false;
 			}
 			
 			if(!isIdentity)
@@ -362,11 +366,17 @@ namespace ProEdit2.DB
 			OleDbConnection conn = new OleDbConnection( table.ConnectionString );
 			conn.Open();
 
-			DataTable objTbl = conn.GetOleDbSchemaTable(
-				OleDbSchemaGuid.Foreign_Keys, 
-				new Object[] {null, null, null, null} );
-
-			conn.Close();
+			DataTable objTbl;
+			try
+			{
+				objTbl = conn.GetOleDbSchemaTable(
+					OleDbSchemaGuid.Foreign_Keys, 
+					new Object[] {null, null, null, null} );
+			}
+			finally
+			{
+				conn.Close();
+			}
 
 			table.ParentEditor.DebugString += "<b>Access.LoadForeignKeys</b><br>";
 			for(int i=0;i<objTbl.Rows.Count;i++)
@@ -426,15 +436,21 @@ namespace ProEdit2.DB
 
 				table.ParentEditor.DebugString += "<b>Access.LoadColumns</b><br>";
 
-				DataTable objTbl =	conn.GetOleDbSchemaTable(
-					OleDbSchemaGuid.Columns, 
-					new Object[] {null, null, table.TableName, null} );
+				DataTable objTbl, objTbl2;
+				try
+				{
+					objTbl =	conn.GetOleDbSchemaTable(
+						OleDbSchemaGuid.Columns, 
+						new Object[] {null, null, table.TableName, null} );
 
-				DataTable objTbl2 = conn.GetOleDbSchemaTable(
-					OleDbSchemaGuid.Primary_Keys, 
-					new Object[] { null } );
-
-				conn.Close();
+					objTbl2 = conn.GetOleDbSchemaTable(
+						OleDbSchemaGuid.Primary_Keys, 
+						new Object[] { null } );
+				}
+				finally
+				{
+					conn.Close();
+				}
 
 				string[] DataTypes = new string[objTbl.Rows.Count];
 				for(int i=0;i<objTbl.Rows.Count;i++)

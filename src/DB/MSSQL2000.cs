@@ -132,6 +132,7 @@ namespace ProEdit2.DB
 				row.ParentTable.ParentEditor.Page.Trace.Warn(e.ToString() + "<hr>");
 				row.ParentTable.ParentEditor.Page.Trace.Warn(e.Message + "<hr>");
 				row.ParentTable.ParentEditor.Page.Trace.Warn(e.Source + "<hr>");
+				cn.Close();
 				row.ParentTable.ParentEditor.Errors.Add(e.Message, true);
 				return false;
 			}
@@ -237,6 +238,8 @@ namespace ProEdit2.DB
 			}
 			catch (Exception e)
 			{
+				if (cmd.Connection != null)
+					cmd.Connection.Close();
 				row.ParentTable.ParentEditor.Errors.Add(e.Message, true);
 				return false;
 			}

@@ -198,6 +198,7 @@ namespace ProEdit2.DB
 				row.ParentTable.ParentEditor.Page.Trace.Warn(ex.Message + "<hr>");
 				row.ParentTable.ParentEditor.Page.Trace.Warn(ex.Source + "<hr>");
 				
+				conn.Close();
 				row.ParentTable.ParentEditor.Errors.Add(ex.Message, true);
 				return false;
 			}
@@ -310,6 +311,8 @@ namespace ProEdit2.DB
 			}
 			catch(Exception ex)
 			{
+				if(cmd.Connection != null)
+					cmd.Connection.Close();
 				row.ParentTable.ParentEditor.Errors.Add(ex.Message, true);
 				return false;
 			}
