@@ -82,8 +82,8 @@ namespace ProEdit2.Columns
 		private string _TreeIndentText="";
 		public string TreeIndentText { get {return _TreeIndentText;} set {_TreeIndentText = value;} }
 		public string ColumnType{ get { return _ColumnType;} set { _ColumnType = value;} }
-		private bool _HtmlEncode = false;
-		public bool HtmlEncode { get { return _HtmlEncode;} set { _HtmlEncode = value;} }
+		private TristateBool _HtmlEncode = TristateBool.Undefined;
+		public bool HtmlEncode { get { return TristateBoolType.ToBool(_HtmlEncode, !(this is Varchar && ((Varchar)this).HTML));} set { _HtmlEncode = TristateBoolType.Parse(value);} }
 		public bool Required=false;
 
 		internal abstract Column Duplicate();
@@ -465,6 +465,8 @@ namespace ProEdit2.Columns
 			column.AllRows = AllRows;
 			column.AllowEdit = AllowEdit;
 			column.LoadFromDB = LoadFromDB;
+			column._HtmlEncode = _HtmlEncode;
+			column.NullText = NullText;
 
 			column.Class = Class;		// Class for this tdc
 			column.Colspan = Colspan;	// Antaal kollonner som denne kollonnen spaenner over, nar den vises i list
@@ -513,6 +515,8 @@ namespace ProEdit2.Columns
 			AllRows = column.AllRows;
 			AllowEdit = column.AllowEdit;
 			LoadFromDB = column.LoadFromDB;
+			_HtmlEncode = column._HtmlEncode;
+			NullText = column.NullText;
 
 			Class = column.Class;		// Class for this tdc
 			Colspan = column.Colspan;	// Antaal kollonner som denne kollonnen spaenner over, nar den vises i list

@@ -919,7 +919,7 @@ namespace ProEdit2.Columns
 			string strValue = "";
 			if (this.Value == null)
 				this.Value = "";
-			strValue = this.Value;
+			strValue = (HtmlEncode) ? this.Editor.Page.Server.HtmlEncode(this.Value) : this.Value;
 
 			if (this.Editor.Mode == Modes.List && LinkField)
 			{

@@ -52,6 +52,23 @@ namespace ProEdit2.Tests
 		}
 
 		[Fact]
+		public void TextIsEncodedUnlessHtmlAndNullTextIsShown()
+		{
+			Site.Get().Write("Plain.aspx", Pages.Books("<varchar Name=\"description\" NullText=\"(none)\"/>"));
+			Site.Get().Write("Html.aspx", Pages.Books("<varchar Name=\"description\" HTML=\"true\"/>"));
+			Db.Exec("UPDATE authors SET name = '<b>Ada</b>' WHERE id = 1");
+			Browser b = new Browser("Plain.aspx");
+			b.Get();
+			string rows = b.Behind("Books");
+			Assert.Contains(">&lt;b&gt;First&lt;/b&gt; book</td>", rows);
+			Assert.Contains(">(none)</td>", rows);
+			Assert.Contains(">&lt;b&gt;Ada&lt;/b&gt;</td>", rows);
+			b = new Browser("Html.aspx");
+			b.Get();
+			Assert.Contains("><b>First</b> book</td>", b.Behind("Books"));
+		}
+
+		[Fact]
 		public void MarkupWithUnknownAttributeOrWithoutNameShowsError()
 		{
 			Site site = Site.Get();
