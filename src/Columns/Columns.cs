@@ -844,7 +844,7 @@ namespace ProEdit2.Columns
 						sText += "&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;";
 				}
 
-				sText += this.Table.Rows[i].Columns[this.ValueColumn].Value;
+				sText += this.Editor.Page.Server.HtmlEncode(this.Table.Rows[i].Columns[this.ValueColumn].Value);
 				sValues += "<option " + sSelected + "value=\"" + sValue + "\">" + sText;
 				if (tree)
 					sValues += this.CreateSelectRows(strValue, true, sValue, level + 1);
@@ -901,7 +901,7 @@ namespace ProEdit2.Columns
 								sHtml += "<br>";
 							sHtml += "<input type=\"radio\" id=\"rb_" + this.FormElementName + "_" + this.Table.Rows[i].GetPrimarykeysInitialValues() + "\" name=\"" + FormElementName + "\" " + sSelected + "value=\"" + this.Table.Rows[i].GetPrimarykeysInitialValues() + "\">";
 							sHtml += "<a href=\"#\" class=\"nfEditField\" style=\"text-decoration:none;\" onClick=\"document.all.rb_" + this.FormElementName + "_" + this.Table.Rows[i].GetPrimarykeysInitialValues() + ".checked=true;return false;\">";
-							sHtml += this.Table.Rows[i].Columns[ValueColumn].Value;
+							sHtml += this.Editor.Page.Server.HtmlEncode(this.Table.Rows[i].Columns[ValueColumn].Value);
 							sHtml += "</a>";
 						}
 						sHtml += "</span>";

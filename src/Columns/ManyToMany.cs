@@ -87,7 +87,7 @@ namespace ProEdit2.Columns
 			SQL+=" FROM " + this._Table.TableName ;
 
 			
-			Query Q;
+			Query Q = null;
 			ManyToManyItem Item;
 			try
 			{
@@ -105,7 +105,8 @@ namespace ProEdit2.Columns
 			}
 			catch
 			{
-				this.Editor.Page.Response.Write(SQL);
+				if (Q != null) Q.Close();
+				this.Editor.Errors.Add("Error retrieving data from server.");
 			}			
 		}
 		public		ManyToMany(string columnName, Editor editor): base(columnName, editor)
@@ -148,14 +149,14 @@ namespace ProEdit2.Columns
 
 				if (this.Type == ManyToManyTypes.Multiselect )
 				{
-					Html+="<option " + Selected + "value=\"" + Items[c].ID + "\">" + Items[c].Value;
+					Html+="<option " + Selected + "value=\"" + Items[c].ID + "\">" + this.Editor.Page.Server.HtmlEncode(Items[c].Value);
 				}
 				else
 				{
 					if (c!=0) Html+="<br>";
 					Html+="<input type=\"checkbox\" class=\"nfEditField\" id=\"cb_" + this.FormElementName + "_" + Items[c].ID + "\" name=\"" + this.FormElementName + "\" value=\"" + Items[c].ID + "\" " + Selected + ">&nbsp;";
 					Html+="<a href=\"#\" class=\"nfEditField\" style=\"text-decoration:none;\" onClick=\"document.all.cb_" + this.FormElementName + "_" + Items[c].ID +".checked = ! document.all.cb_" + this.FormElementName + "_" + Items[c].ID + ".checked;return false;\">";
-					Html+=Items[c].Value;
+					Html+=this.Editor.Page.Server.HtmlEncode(Items[c].Value);
 					Html+="</a>";
 				}
 			}

@@ -59,6 +59,21 @@ namespace ProEdit2.Tests
 		}
 
 		[Fact]
+		public void ForeignTextWithMarkupIsEncoded()
+		{
+			Db.Exec("UPDATE authors SET name = '<b>Alan</b>' WHERE id = 2; UPDATE tags SET name = '<b>math</b>' WHERE id = 2");
+			Assert.Contains("<option SELECTED value=\"2\">&lt;b&gt;Alan&lt;/b&gt;<option", Open("Default.aspx", "Books", "2").Behind("Books"));
+			Site.Get().Write("Radio.aspx", Pages.Books("<foreignkey Name=\"author_id\" ValueColumn=\"name\" Type=\"Radiobuttons\"/>"));
+			Assert.Contains("return false;\">&lt;b&gt;Alan&lt;/b&gt;</a>", Open("Radio.aspx", "Books", "2").Behind("Books"));
+			Assert.Contains("return false;\">&lt;b&gt;math&lt;/b&gt;</a>", Open("Tags.aspx", "BookTags", "1").Behind("BookTags"));
+
+			Site.Get().Write("TagError.aspx", File.ReadAllText(Path.Combine(Site.Get().Dir, "Tags.aspx")).Replace("MiddleTable=\"book_tags\"", "MiddleTable=\"book_tag\""));
+			Browser b = Open("TagError.aspx", "BookTags", "1");
+			Assert.DoesNotContain(" FROM ", b.Html);
+			Assert.Contains("Error retrieving data from server.", b.Post("BookTags", "RecordUpdateClick\b1", "BookTags_1_tags", "1"));
+		}
+
+		[Fact]
 		public void DateHasTriggerAndCalendarAndSavesThePickedDate()
 		{
 			Browser b = Open("Default.aspx", "Books", "1");
