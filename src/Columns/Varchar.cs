@@ -173,8 +173,11 @@ namespace ProEdit2.Columns
 		internal override void RenderList(ProEdit2.Design.HtmlTextWriter writer)
 		{
 
-			base.RenderList(writer);
 			string val = "";
+			if ((IsURL || IsEmail) && Value != null)
+				val = Row.ParentTable.ParentEditor.Page.Server.HtmlEncode(Value);
+			else
+				base.RenderList(writer);
 
 			if (IsURL )
 				if (val != "" )
@@ -190,7 +193,7 @@ namespace ProEdit2.Columns
 			base.GetPostBackData ();
 			if (IsURL && Value != null)
 			{
-				if (!Value.ToUpper().StartsWith("HTTP://"))
+				if (!Value.ToUpper().StartsWith("HTTP://") && !Value.ToUpper().StartsWith("HTTPS://"))
 					Value = "http://" + Value;
 				if (Value.ToUpper().Trim() == "HTTP://")
 					Value = null;

@@ -69,6 +69,21 @@ namespace ProEdit2.Tests
 		}
 
 		[Fact]
+		public void EmailAndUrlAreLinks()
+		{
+			Browser b = new Browser("Authors.aspx");
+			b.Get();
+			Assert.Contains("><a href=\"mailto:ada@example.org\">ada@example.org</a></td>", b.Behind("Authors"));
+			Site.Get().Write("Url.aspx", Pages.Books("<varchar Name=\"description\" IsURL=\"true\"/>"));
+			b = new Browser("Url.aspx");
+			b.Get();
+			b.Event("Books", "RecordClick", "", "2");
+			b.Post("Books", "RecordUpdateClick\b2", "Books_2_description", "https://example.org/");
+			Assert.Equal("https://example.org/", Db.Scalar("SELECT description FROM books WHERE id = 2"));
+			Assert.Contains("><a href=\"https://example.org/\" target=\"_blank\">https://example.org/</a></td>", b.Behind("Books"));
+		}
+
+		[Fact]
 		public void MarkupWithUnknownAttributeOrWithoutNameShowsError()
 		{
 			Site site = Site.Get();
