@@ -622,7 +622,7 @@ namespace ProEdit2.Columns
 			
 			ea.AddApostroph = false;
 			if (ea.Value == null || ea.Value.Trim() == "")
-				if (Value == null || Value == "")
+				if (Value == null)
 					ea.Ignore = true;
 				else
 					ea.Value = "NULL";

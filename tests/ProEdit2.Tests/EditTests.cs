@@ -114,6 +114,10 @@ namespace ProEdit2.Tests
 			Assert.Contains("<input type=\"CheckBox\" CHECKED name=\"Books_1_available\" value=\"1\">", b.Behind("Books"));
 			b.Post("Books", "RecordUpdateClick\b1", "Books_1_pages", "111");
 			Assert.Equal("111 0", Db.Scalar("SELECT CONCAT_WS(' ', pages, available) FROM books WHERE id = 1"));
+
+			b.Event("Books", "RecordClick", "", "2");
+			b.Post("Books", "RecordUpdateClick\b2", "Books_2_price", "");
+			Assert.Null(Db.Scalar("SELECT price FROM books WHERE id = 2"));
 		}
 
 		[Fact]
