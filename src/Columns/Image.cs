@@ -123,7 +123,7 @@ namespace ProEdit2.Columns
 				if (this.Editor.Page.Controls[z] is System.Web.UI.HtmlControls.HtmlForm==false) continue; 
 				return (System.Web.UI.HtmlControls.HtmlForm)this.Editor.Page.Controls[z];
 			}
-			return null;
+			return this.Editor.Page.Form;
 		}
 		internal	string ImageSrc()
 		{
@@ -146,7 +146,7 @@ namespace ProEdit2.Columns
 			}
 
 			string Src = this.FileDirectory + this.Value;
-			if (this.FileNameOption== FileNameOptions.UsePK ) Src =  this.FileDirectory + this.Sizes[0].Prefix + this.Editor.CurrentID + this.Sizes[0].Suffix + "." + this.Value;
+			if (this.FileNameOption== FileNameOptions.UsePK && this.Sizes.Count > 0) Src =  this.FileDirectory + this.Sizes[0].Prefix + this.Editor.CurrentID + this.Sizes[0].Suffix + "." + this.Value;
 			if (this.Editor.Page.Session[this.FormElementName+"_imgtmp"]!=null)
 				Src =  this.FileDirectory + this.Editor.Page.Session[this.FormElementName+"_imgtmp"];
 
@@ -226,6 +226,12 @@ namespace ProEdit2.Columns
 				string tmpFile = Filename + ".petmp";
 				if (this.FileTemporaryMode == FileTemporaryModes.File)
 				{
+					if (!Array.Exists(System.Drawing.Imaging.ImageCodecInfo.GetImageDecoders(), c => (";" + c.FilenameExtension + ";").IndexOf(";*" + System.IO.Path.GetExtension(Filename).ToUpper() + ";") >= 0))
+					{
+						this.Editor.Errors.Add(string.Format(this.Editor.GetSentence("Err_SaveFile"), this.Editor.Page.Server.HtmlEncode(Filename)));
+						File.Dispose();
+						return;
+					}
 					this.DeleteTempFiles(this.FormElementName, true);
 					File.PostedFile.SaveAs(path + tmpFile);
 					this.Editor.Page.Session[this.FormElementName + "_imgtmp"] = tmpFile;		
@@ -234,6 +240,7 @@ namespace ProEdit2.Columns
 				else
 				{
 					System.Drawing.Image image = System.Drawing.Image.FromStream(File.PostedFile.InputStream);
+					this.DeleteTempFiles(this.FormElementName, true);
 					this.Editor.Page.Session[this.FormElementName + "_imgtmp"] = image;		
 					this.Editor.Page.Session[this.FormElementName + "_img"] = Filename;		
 				}
@@ -262,6 +269,7 @@ namespace ProEdit2.Columns
 			else
 			{
 				ea.Parameter = null;
+				if (this.Editor.Page.Session[this.FormElementName+"_img"]==null) { ea.Ignore = true; return; }
 				string Path ="", File ="", Ext="";
 				this.Parse_FolderFileExt(this.Editor.Page.Session[this.FormElementName+"_img"].ToString(), ref Path, ref File, ref Ext);				
 				ea.Value= Ext;

@@ -166,6 +166,17 @@ namespace ProEdit2.Tests
 			Assert.Equal(new Size(40, 20), Image.FromFile(Path.Combine(site.Dir, "upload", "upload.png")).Size);
 			Assert.Equal(new Size(8, 4), Image.FromFile(Path.Combine(site.Dir, "upload", "small_4.png")).Size);
 			Assert.Empty(Directory.GetFiles(Path.Combine(site.Dir, "upload"), "*.petmp"));
+			b = Open("Files.aspx", "Books", "4");
+			b.Post("Books", "RecordUpdateClick\b4", "Books_4_pages", "44");
+			Assert.Equal(44, Db.Scalar("SELECT pages FROM books WHERE id = 4"));
+			b = Open("Files.aspx", "Books", "4");
+			b.FileName = "upload.txt";
+			b.Post("Books", "RecordUpdateClick\b4", "Books_4_cover", Png(40, 20));
+			Assert.Contains("Cannot save file: upload.txt!", b.Html);
+			Assert.False(File.Exists(Path.Combine(site.Dir, "upload", "upload.txt")));
+
+			site.Write("Nested.aspx", Pages.Books("<image Name=\"secret\" FileTemporaryMode=\"File\" FileDirectory=\"/upload/\"/>").Replace("<form", "<asp:PlaceHolder runat=\"server\"><form").Replace("</form>", "</form></asp:PlaceHolder>"));
+			Assert.Contains("<img src=\"/upload/\" name=\"Books_1_secret_imgbox\"  border=0><br><input type=\"file\"", Open("Nested.aspx", "Books", "1").Behind("Books"));
 		}
 	}
 }

@@ -153,6 +153,7 @@ namespace ProEdit2.Tests
 		public string Page, Query, Html;
 		string Cookie;
 		public Reply Last;
+		public string FileName = "upload.png";
 
 		public Browser(string page = "Default.aspx", Site site = null)
 		{
@@ -215,7 +216,7 @@ namespace ProEdit2.Tests
 			MemoryStream multipart = new MemoryStream();
 			foreach(KeyValuePair<string, object> f in form)
 			{
-				string head = "--XyZ\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"" + (f.Value is byte[] ? "; filename=\"upload.png\"\r\nContent-Type: image/png" : "") + "\r\n\r\n";
+				string head = "--XyZ\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"" + (f.Value is byte[] ? "; filename=\"" + FileName + "\"\r\nContent-Type: image/png" : "") + "\r\n\r\n";
 				byte[] data = f.Value as byte[] ?? Encoding.UTF8.GetBytes((string)f.Value);
 				multipart.Write(Encoding.UTF8.GetBytes(head), 0, Encoding.UTF8.GetByteCount(head));
 				multipart.Write(data, 0, data.Length);
