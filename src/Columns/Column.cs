@@ -346,7 +346,7 @@ namespace ProEdit2.Columns
 			}
 			if (_Title==null)
 				Title = dbci.Title;
-			if (!AllowNull) AllowNull = dbci.CanNull;
+			if (AllowNull) AllowNull = dbci.CanNull;
 			if (!Required && !Identity) Required = !dbci.CanNull;
 			if (DBDefaultValue==null) DBDefaultValue = dbci.DefaultValue;
 			SettingsColumn=this;
