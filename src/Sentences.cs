@@ -76,7 +76,7 @@ namespace ProEdit2
 				SetSentence("ERR_NOFOREIGNKEYS","Fremmednøkkel inneholder ingen poster.");
 				SetSentence("Err_Unique","Noen felter må være unike");
 				SetSentence("Err_MultiSelect","Feil i primærnøkkelen eller tabellnavnet");
-				SetSentence("Err_SavingFile","Kan ikke lagre filen: {0}");
+				SetSentence("Err_SaveFile","Kan ikke lagre filen: {0}");
 				SetSentence("Err_NoRecord","Post ikke funnet.");
 				SetSentence("Err_Required","Vennligst fyll inn '{0}'.");
 				SetSentence("Err_Int","Feltet '{0}' er ikke et gyldig heltall.");
@@ -115,7 +115,7 @@ namespace ProEdit2
 				SetSentence("ERR_NOFOREIGNKEYS","Fel med främmande nyckel");
 				SetSentence("Err_Unique","Några fält måste vara unika");
 				SetSentence("Err_MultiSelect","Fel vid lagring av flervalgs-information");
-				SetSentence("Err_SavingFile","Kan inte lagra fil: {0}");
+				SetSentence("Err_SaveFile","Kan inte lagra fil: {0}");
 				SetSentence("Err_NoRecord","Kan inte hitta post");
 				SetSentence("Err_Required","Vänligen fyll i '{0}'.");
 				SetSentence("Err_Int","Heltals värdet i '{0}' är inte giltigt.");
