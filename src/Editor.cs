@@ -381,7 +381,7 @@ namespace ProEdit2
 		{
 			Page.Trace.Warn(UniqueID + " : Start CreatePostBackvent()");
 
-			string[] Args = args.Split("\x0008"[0]);
+			string[] Args = args.Split('\b');
 
 			string TypeOfEvent = Args[0];
 

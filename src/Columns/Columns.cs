@@ -878,7 +878,7 @@ namespace ProEdit2.Columns
 						string sOnSelect = "";
 						if (this.AutoPostback)
 							sOnSelect = " onChange=\"" + 
-								this.Editor.Page.GetPostBackClientEvent(this.Editor,"ElementPostBack" + '\x0008' + this.Name) + "\" ";
+								this.Editor.Page.GetPostBackClientEvent(this.Editor,"ElementPostBack" + '\b' + this.Name) + "\" ";
 
 						sHtml += "<select class=\"nfEditField\" name=\"" + this.FormElementName + "\"" + sOnSelect + ">";
 						if (this.AllowNull)
@@ -923,7 +923,7 @@ namespace ProEdit2.Columns
 
 			if (this.Editor.Mode == Modes.List && LinkField)
 			{
-				string d = this.Editor.Page.GetPostBackClientEvent(this.Editor, "RecordClick" + '\x0008' + this.Name + '\x0008' + this.Row.GetPrimarykeysInitialValues());
+				string d = this.Editor.Page.GetPostBackClientEvent(this.Editor, "RecordClick" + '\b' + this.Name + '\b' + this.Row.GetPrimarykeysInitialValues());
 				strValue = "<a href=\"#\" onClick=\"" + d + ";return false;\">" + strValue + "</a>";
 			}
 			writer.Write(strValue);

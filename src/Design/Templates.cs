@@ -363,7 +363,7 @@ namespace ProEdit2.Design
 	{
 
 		/// <summary>
-		/// Accumulates "\x8"-separated checkbox keys across header and rows; it is written to a
+		/// Accumulates "\b"-separated checkbox keys across header and rows; it is written to a
 		/// hidden field so the selection can be read on postback.
 		/// </summary>
 		string checkboxlist = "";
@@ -429,7 +429,7 @@ namespace ProEdit2.Design
                     td.RenderBeginTag(writer);
                     writer.Write(SelectableRows.GetHeaderCheckbox(Editor, "heading;" + Editor.PageNumber));
 
-                    checkboxlist = checkboxlist + "heading;" + Editor.PageNumber + "\x8";
+                    checkboxlist = checkboxlist + "heading;" + Editor.PageNumber + "\b";
 
                     td.RenderEndTag(writer);
                 }
@@ -652,7 +652,7 @@ namespace ProEdit2.Design
 	                    if (Editor.DefaultTable.Rows[i].SelectableRow == true)
 	                    {
 	                        writer.Write(SelectableRows.GetItemCheckbox(Editor, Editor.DefaultTable[i].GetPrimarykeysInitialValues()));
-	                        checkboxlist = checkboxlist + Editor.DefaultTable[i].GetPrimarykeysInitialValues() + "\x8";
+	                        checkboxlist = checkboxlist + Editor.DefaultTable[i].GetPrimarykeysInitialValues() + "\b";
 	                    }
 
 	                    writer.Write(Buttons.ImageControl(Editor, Editor.ImagePath + "button_modify.gif", "RecordClick", 
@@ -664,7 +664,7 @@ namespace ProEdit2.Design
 	                    if (Editor.DefaultTable.Rows[i].SelectableRow == true)
 	                    {
 	                        writer.Write(SelectableRows.GetItemCheckbox(Editor, Editor.DefaultTable[i].GetPrimarykeysInitialValues()));
-	                        checkboxlist = checkboxlist + Editor.DefaultTable[i].GetPrimarykeysInitialValues() + "\x8";
+	                        checkboxlist = checkboxlist + Editor.DefaultTable[i].GetPrimarykeysInitialValues() + "\b";
 	                    }
 	                    else
 	                        writer.Write("&nbsp;");
