@@ -263,10 +263,10 @@ namespace ProEdit2.Design
 			// Splits each template around "{0}", using 3 as that token's length. For example, "
 			// [{0}] " gives " [" before and "] " after. A template without "{0}" makes Substring
 			// throw.
-			string rightTemplate=PageBarTemplate.Substring(0,PageBarTemplate.IndexOf("{0}"));
-			string leftTemplate=PageBarTemplate.Substring(PageBarTemplate.IndexOf("{0}")+3);
-			string selectRightTemplate=SelectedPageBarTemplate.Substring(0,SelectedPageBarTemplate.IndexOf("{0}"));
-			string selectLeftTemplate=SelectedPageBarTemplate.Substring(SelectedPageBarTemplate.IndexOf("{0}")+3);
+			string beforeTemplate=PageBarTemplate.Substring(0,PageBarTemplate.IndexOf("{0}"));
+			string afterTemplate=PageBarTemplate.Substring(PageBarTemplate.IndexOf("{0}")+3);
+			string selectedBeforeTemplate=SelectedPageBarTemplate.Substring(0,SelectedPageBarTemplate.IndexOf("{0}"));
+			string selectedAfterTemplate=SelectedPageBarTemplate.Substring(SelectedPageBarTemplate.IndexOf("{0}")+3);
 
 			// These writes go to the shared properties, so PagerSequence and
 			// NumberOfPagersToGenerate see the new values.
@@ -278,15 +278,15 @@ namespace ProEdit2.Design
 				// CurrentPage 0 stands for the "all" view, so "All" is shown as the selected item.
 				if(CurrentPage==0)
 				{
-					ph.Controls.Add(new LiteralControl(selectRightTemplate));
+					ph.Controls.Add(new LiteralControl(selectedBeforeTemplate));
 					ph.Controls.Add(new LiteralControl("<span class=\"NfPagerSelected\">"+Parent.GetSentence("All")+"</span>"));
-					ph.Controls.Add(new LiteralControl(selectLeftTemplate));
+					ph.Controls.Add(new LiteralControl(selectedAfterTemplate));
 				}
 				else
 				{
-					ph.Controls.Add(new LiteralControl(rightTemplate));				
+					ph.Controls.Add(new LiteralControl(beforeTemplate));				
 					ph.Controls.Add(new LiteralControl(Buttons.Anchor(Parent,Parent.GetSentence("All"), "PagerClick", new string[] {"ALL"},null,null,"nfPagerAll")));
-					ph.Controls.Add(new LiteralControl(leftTemplate));
+					ph.Controls.Add(new LiteralControl(afterTemplate));
 				}
 				
 			}
@@ -313,15 +313,15 @@ namespace ProEdit2.Design
 				string sText = i.ToString();
 				if(PageNumberDigits>0) sText = sText.PadLeft(PageNumberDigits,Convert.ToChar("0"));
 				if (i != CurrentPage) {
-					ph.Controls.Add(new LiteralControl(rightTemplate));
+					ph.Controls.Add(new LiteralControl(beforeTemplate));
 					ph.Controls.Add(new LiteralControl(Buttons.Anchor(Parent,sText,"PagerClick",new string[] {i.ToString()},null,null,"nfPagerUnselected")));
-					ph.Controls.Add(new LiteralControl(leftTemplate));
+					ph.Controls.Add(new LiteralControl(afterTemplate));
 				}
 				else
 				{
-					ph.Controls.Add(new LiteralControl(selectRightTemplate));
+					ph.Controls.Add(new LiteralControl(selectedBeforeTemplate));
 					ph.Controls.Add(new LiteralControl("<span class=\"NfPagerSelected\">"+sText+"</span>"));
-					ph.Controls.Add(new LiteralControl(selectLeftTemplate));
+					ph.Controls.Add(new LiteralControl(selectedAfterTemplate));
 				}
 			}
 
