@@ -1168,7 +1168,7 @@ namespace ProEdit2
 			get
 			{
 				if(ViewState["Mode"] == null)
-					return (Modes) Modes.List;
+					return Modes.List;
 
 				return (Modes) ViewState["Mode"];
 			}

@@ -300,16 +300,16 @@ namespace ProEdit2
 				else if (prop.PropertyType.Name.ToUpper() == "STRING")
 					prop.SetValue(obj, strValue, null);
 				else if (prop.PropertyType.Name.ToUpper() == "INT32")
-					prop.SetValue(obj, (int) int.Parse(strValue), null);
+					prop.SetValue(obj, int.Parse(strValue), null);
 				else if (prop.PropertyType.Name.ToUpper() == "SINGLE")
-					prop.SetValue(obj,(float) float.Parse(strValue), null);
+					prop.SetValue(obj,float.Parse(strValue), null);
 				else if (prop.PropertyType.Name.ToUpper() == "BOOLEAN")
-					prop.SetValue(obj, (bool) bool.Parse(strValue), null);
+					prop.SetValue(obj, bool.Parse(strValue), null);
 				else if (prop.PropertyType.Name.ToUpper() == "UNIT")
-					prop.SetValue(obj, (System.Web.UI.WebControls.Unit) System.Web.UI.WebControls.Unit.Parse(strValue), null);
+					prop.SetValue(obj, System.Web.UI.WebControls.Unit.Parse(strValue), null);
 				else
-					return false; // false
-				return true; // true
+					return false;
+				return true;
 			}
 			catch
 			{}
@@ -327,18 +327,18 @@ namespace ProEdit2
 				if(field.FieldType.IsEnum)
 					field.SetValue(obj, System.Enum.Parse(field.FieldType, strValue, true));
 				else if (field.FieldType.Name.ToUpper() == "STRING")
-					field.SetValue(obj, (string) strValue);
+					field.SetValue(obj, strValue);
 				else if (field.FieldType.Name.ToUpper() == "INT32")
-					field.SetValue(obj, (int) int.Parse(strValue));
+					field.SetValue(obj, int.Parse(strValue));
 				else if (field.FieldType.Name.ToUpper() == "SINGLE")
-					field.SetValue(obj,(float) float.Parse(strValue));
+					field.SetValue(obj,float.Parse(strValue));
 				else if (field.FieldType.Name.ToUpper() == "BOOLEAN")
-					field.SetValue(obj, (bool) bool.Parse(strValue));
+					field.SetValue(obj, bool.Parse(strValue));
 				else if (field.FieldType.Name.ToUpper() == "UNIT")
-					field.SetValue(obj, (System.Web.UI.WebControls.Unit) System.Web.UI.WebControls.Unit.Parse(strValue));
+					field.SetValue(obj, System.Web.UI.WebControls.Unit.Parse(strValue));
 				else
-					return false; // false
-				return true; // true
+					return false;
+				return true;
 			}
 			catch
 			{}

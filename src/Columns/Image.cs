@@ -32,7 +32,7 @@ namespace ProEdit2.Columns
 			{
 				if (   this.ColumnType.ToLower()=="image" 
 					|| this.ColumnType.ToLower()=="binary" 
-					|| (this.Value!=null && this.Value.ToString()== "System.Byte[]" ) 
+					|| (this.Value!=null && this.Value== "System.Byte[]" ) 
 					|| this.ColumnType.ToLower()=="blob"
 					|| this.ColumnType.ToLower()=="longblob"	
 				    ) return true;

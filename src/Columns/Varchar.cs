@@ -118,7 +118,7 @@ namespace ProEdit2.Columns
 				ed.Height	= Height;
 			ed.Text		= val;
 			ed.DefaultPath	= Editor.ImagePath;
-			writer.Write((System.Web.UI.Control)ed);
+			writer.Write(ed);
 		}
 
 		internal override void RenderEdit(ProEdit2.Design.HtmlTextWriter writer)

@@ -431,7 +431,7 @@ namespace ProEdit2.DB
 
 		private void LoadColumns(Table table)
 		{
-			if((String)table.TableName == null || table.TableName == "")
+			if(table.TableName == null || table.TableName == "")
 			{
 				table.ParentEditor.Errors.Add("Tablename not specified.");
 				return;
@@ -621,7 +621,7 @@ namespace ProEdit2.DB
 			//Må kopiere inn columns fra settings.
 			for(int counter = 0; counter < table.ColumnsSettings.Count; counter++)
 			{
-				ProEdit2.Columns.Column column = (ProEdit2.Columns.Column)table.ColumnsSettings[counter].CreateColumn();
+				ProEdit2.Columns.Column column = table.ColumnsSettings[counter].CreateColumn();
 				table.ColumnsSettings[counter].CopyTo(column);
 				column.Row = row;
 				if(column.Value != null)
@@ -743,7 +743,7 @@ namespace ProEdit2.DB
 
 				for(int innerCounter = 0; innerCounter < table.ColumnsSettings.Count; innerCounter++)
 				{
-					ProEdit2.Columns.Column column = (ProEdit2.Columns.Column)table.ColumnsSettings[innerCounter].Duplicate();
+					ProEdit2.Columns.Column column = table.ColumnsSettings[innerCounter].Duplicate();
 					table.ColumnsSettings[innerCounter].CopyTo(column);
 					column.Row = row;
 					if(column.Value != null)
