@@ -70,10 +70,7 @@ namespace ProEdit2
 		/// </summary>
 		internal static string Image(string ImageName, string alternativeText)
 		{
-			string LinkText = "";
-			LinkText = "<img Alt=\""+alternativeText+"\" src=\""+ImageName+"\" border=0>";
-
-			return LinkText;
+			return "<img Alt=\""+alternativeText+"\" src=\""+ImageName+"\" border=0>";
 		}
 		internal static LiteralControl ImageControl(Control editor, string ImageName)
 		{

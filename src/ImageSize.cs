@@ -87,8 +87,7 @@ namespace ProEdit2
 			System.Drawing.Bitmap bm = new System.Drawing.Bitmap(image, width, height);
 			bm.Save(ms, image.RawFormat);
 			bm.Dispose();
-			System.Drawing.Image newImage = System.Drawing.Image.FromStream(ms);
-			return newImage;
+			return System.Drawing.Image.FromStream(ms);
 		}
 
 		internal	void ResizeCoordsProp(int OriginalX, int OriginalY, ref int NewX, ref int NewY)

@@ -346,8 +346,7 @@ namespace ProEdit2.Columns
 		}
 		internal	override Column CreateColumn()
 		{
-			ProEdit2.Columns.Image retVal = new ProEdit2.Columns.Image(this.Name, this.Editor);
-			return retVal;
+			return new ProEdit2.Columns.Image(this.Name, this.Editor);
 		}
 		internal	override Column CopyTo(Column column)
 		{

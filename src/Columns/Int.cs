@@ -59,8 +59,7 @@ namespace ProEdit2.Columns
 		}
 		internal override Column CreateColumn()
 		{
-			ProEdit2.Columns.Int retVal = new ProEdit2.Columns.Int(this.Name, this.Editor);
-			return retVal;
+			return new ProEdit2.Columns.Int(this.Name, this.Editor);
 		}
 		public	Int(string columnName, Editor editor): base(columnName, editor)
 		{

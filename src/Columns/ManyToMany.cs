@@ -202,8 +202,7 @@ namespace ProEdit2.Columns
 		}
 		internal	override Column CreateColumn()
 		{
-			ProEdit2.Columns.ManyToMany retVal = new ProEdit2.Columns.ManyToMany(this.Name, this.Editor);
-			return retVal;
+			return new ProEdit2.Columns.ManyToMany(this.Name, this.Editor);
 		}
 		internal	override Column CopyTo(Column column)
 		{

@@ -498,7 +498,7 @@ namespace ProEdit2.DB
 					{
 						string dataType = dbci.DataType.ToLower();
 						Columns.Column newColumn = Columns.Column.CreateColumnFromType(dataType, dbci.ColumnName, table.ParentEditor);
-						int index		= table.ColumnsSettings.Add(newColumn);
+						table.ColumnsSettings.Add(newColumn);
 					}
 
 					table.ColumnsSettings[dbci.ColumnName].LoadDataBaseColumnInformation(dbci);

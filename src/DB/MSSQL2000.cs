@@ -391,7 +391,7 @@ namespace ProEdit2.DB
 					{
 						string datatyp = info.DataType.ToLower();
 						Column col = Column.CreateColumnFromType(datatyp, info.ColumnName, table.ParentEditor);
-						int x = table.ColumnsSettings.Add(col);
+						table.ColumnsSettings.Add(col);
 					}
 					table.ColumnsSettings[info.ColumnName].LoadDataBaseColumnInformation(info);
 				}

@@ -465,8 +465,7 @@ namespace ProEdit2.DB
 				priority += 10;
 				DBCInfo.DefaultValue = this.RemoveParanthesis(dr[4].ToString());
 				DBCInfo.Title     = DBCInfo.ColumnName;
-				bool pk = dr[3].ToString().ToUpper() == "PRI";
-				DBCInfo.Primarykey = pk;
+				DBCInfo.Primarykey = dr[3].ToString().ToUpper() == "PRI";
 
 				DBCInfo.Identity = dr[5].ToString().ToLower().IndexOf("auto_increment") >= 0;
 				
@@ -477,7 +476,7 @@ namespace ProEdit2.DB
 				{
 					string dataType = DBCInfo.DataType.ToLower();
 					Column column = Column.CreateColumnFromType(dataType, DBCInfo.ColumnName, table.ParentEditor);
-					int Index = table.ColumnsSettings.Add(column); 
+					table.ColumnsSettings.Add(column);
 				}
 
 				table.ColumnsSettings[DBCInfo.ColumnName].LoadDataBaseColumnInformation(DBCInfo);
