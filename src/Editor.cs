@@ -442,11 +442,11 @@ namespace ProEdit2
 			{
 				if(_PagerType == PagerTypes.Undefined)
 				{
-					string right = Config.Get("NfPagerType", "STANDARD").ToUpper();
+					string setting = Config.Get("NfPagerType", "STANDARD").ToUpper();
 
-					if(right == "NONE")
+					if(setting == "NONE")
 						_PagerType = PagerTypes.None;
-					else if(right == "DROPDOWN")
+					else if(setting == "DROPDOWN")
 						_PagerType = PagerTypes.DropDown;
 					else
 						_PagerType = PagerTypes.Standard;

@@ -445,31 +445,31 @@ namespace ProEdit2
 					if(key.ToUpper() == "NAME")
 						continue;
 					ParentEditor.Page.Trace.Warn("Column: " + element.Attributes["name"] + " --> " + key + " = " + element.Attributes[key]);
-					PropertyInfo siteProp = null;
-					FieldInfo siteField = null;
+					PropertyInfo matchedProperty = null;
+					FieldInfo matchedField = null;
 					for(int j=0; j<props.Length; j++)
 					{
-						if(siteProp != null) continue;
+						if(matchedProperty != null) continue;
 						if(props[j].Name.ToUpper() == key.ToUpper())
-							siteProp = props[j];
+							matchedProperty = props[j];
 					}
-					if(siteProp == null)
+					if(matchedProperty == null)
 						for(int j=0; j<fields.Length; j++)
 						{
-							if(siteField != null) continue;
+							if(matchedField != null) continue;
 							if(fields[j].Name.ToUpper() == key.ToUpper())
-								siteField = fields[j];
+								matchedField = fields[j];
 						}
 
-					if(siteProp != null)
+					if(matchedProperty != null)
 					{
-						if(!SetProperty(curCol, siteProp, element.Attributes[key]))
-							ParentEditor.Errors.Add("Error parsing: " + element.Attributes["Name"] + "." + siteProp.Name + " = " + element.Attributes[key] + " for " + t.ToString(), true);
+						if(!SetProperty(curCol, matchedProperty, element.Attributes[key]))
+							ParentEditor.Errors.Add("Error parsing: " + element.Attributes["Name"] + "." + matchedProperty.Name + " = " + element.Attributes[key] + " for " + t.ToString(), true);
 					}
-					else if(siteField != null)
+					else if(matchedField != null)
 					{
-						if(!SetField(curCol, siteField, element.Attributes[key]))
-							ParentEditor.Errors.Add("Error parsing: " + element.Attributes["Name"] + "." + siteField.Name + " = " + element.Attributes[key] + " for " + t.ToString(), true);
+						if(!SetField(curCol, matchedField, element.Attributes[key]))
+							ParentEditor.Errors.Add("Error parsing: " + element.Attributes["Name"] + "." + matchedField.Name + " = " + element.Attributes[key] + " for " + t.ToString(), true);
 					}
 					else
 					{

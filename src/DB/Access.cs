@@ -266,7 +266,7 @@ namespace ProEdit2.DB
 
 			strSQL += "INSERT INTO [" + row.ParentTable.TableName + "]({0}) VALUES({1})";
 
-			string addressIdentity = "0";
+			string newID = "0";
 			strSQL = string.Format(strSQL , strColumns.ToString(), strValues.ToString());
 
 			row.ParentTable.ParentEditor.DebugString += "<b>Access.InsertColumn</b> - " + strSQL + "<br>";
@@ -283,7 +283,7 @@ namespace ProEdit2.DB
 				if(isIdentity)
 				{
 					command = new OleDbCommand("SELECT @@IDENTITY", conn);
-					addressIdentity = command.ExecuteScalar().ToString();
+					newID = command.ExecuteScalar().ToString();
 				}
 				command.Connection.Close();
 			}
@@ -296,9 +296,9 @@ namespace ProEdit2.DB
 			}
 			
 			if(!isIdentity)
-				addressIdentity = row.GetPrimarykeysUpdateValues();
+				newID = row.GetPrimarykeysUpdateValues();
 			
-			columnID = addressIdentity;
+			columnID = newID;
 			return true;
 		}
 		
@@ -436,14 +436,14 @@ namespace ProEdit2.DB
 
 				table.ParentEditor.DebugString += "<b>Access.LoadColumns</b><br>";
 
-				DataTable objTbl, objTbl2;
+				DataTable objTbl, objPkTbl;
 				try
 				{
 					objTbl =	conn.GetOleDbSchemaTable(
 						OleDbSchemaGuid.Columns, 
 						new Object[] {null, null, table.TableName, null} );
 
-					objTbl2 = conn.GetOleDbSchemaTable(
+					objPkTbl = conn.GetOleDbSchemaTable(
 						OleDbSchemaGuid.Primary_Keys, 
 						new Object[] { null } );
 				}
@@ -470,14 +470,14 @@ namespace ProEdit2.DB
 					bool primarykey = false;
 					int counter = 0;
 
-					for(int j=0;j<objTbl2.Rows.Count;j++)
+					for(int j=0;j<objPkTbl.Rows.Count;j++)
 					{
 						try
 						{
-							if(objTbl2.Rows[j][2].ToString().ToUpper() != table.TableName.ToUpper())
+							if(objPkTbl.Rows[j][2].ToString().ToUpper() != table.TableName.ToUpper())
 								continue;
 
-							if(objTbl2.Rows[j][3].ToString().ToUpper() != dbci.ColumnName.ToUpper())
+							if(objPkTbl.Rows[j][3].ToString().ToUpper() != dbci.ColumnName.ToUpper())
 								continue;
 
 							primarykey = true;

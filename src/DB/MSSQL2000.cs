@@ -82,7 +82,7 @@ namespace ProEdit2.DB
 			try
 			{
 				query = "UPDATE [" + row.ParentTable.TableName + "] SET {0} WHERE " + this.BuildPKWhere(row.ParentTable, ColumnID).Replace("{", "{{").Replace("}", "}}");
-				System.Text.StringBuilder comboList = new System.Text.StringBuilder();
+				System.Text.StringBuilder columnsSQL = new System.Text.StringBuilder();
 				for (int i = 0; i < row.Columns.Count; i++)
 				{
 					ColumnUpdateInsertEventArgs c = upinargs[row.Columns[i].Name];
@@ -99,25 +99,25 @@ namespace ProEdit2.DB
 							value = "@value" + i.ToString();
 							cmd.Parameters.AddWithValue(value, c.Value);
 						}
-						comboList.Append("[" + row.Columns[i].Name + "] = " + value);
-						comboList.Append(",");
+						columnsSQL.Append("[" + row.Columns[i].Name + "] = " + value);
+						columnsSQL.Append(",");
 					}
 					else if (c.Parameter != null)
 					{
-						comboList.Append("[" + row.Columns[i].Name + "] = @image" + i.ToString());
-						comboList.Append(",");
+						columnsSQL.Append("[" + row.Columns[i].Name + "] = @image" + i.ToString());
+						columnsSQL.Append(",");
 						cmd.Parameters.Add("@image" + i.ToString(), SqlDbType.Image);
 						BinaryReader br = (BinaryReader)c.Parameter;
 						cmd.Parameters["@image" + i.ToString()].Value = br.ReadBytes((int)br.BaseStream.Length);
 					}
 				}
-				if (comboList.Length == 0)
+				if (columnsSQL.Length == 0)
 				{
 					ColumnID = row.GetPrimarykeysUpdateValues();
 					return true;
 				}
-				comboList.Length -= 1;
-				query = string.Format(query, comboList);
+				columnsSQL.Length -= 1;
+				query = string.Format(query, columnsSQL);
 				row.ParentTable.ParentEditor.DebugString += "<b>MSSQL2000.UpdateColumn</b> - " + query + "<br>";
 				cmd.CommandText = query;
 				cmd.Connection.Open();
