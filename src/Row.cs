@@ -88,8 +88,6 @@ namespace ProEdit2
 				string tmpValue = Columns[counter].Value;
 
 				if(tmpValue == null)
-					tmpValue = Columns[counter].Value;
-				if(tmpValue == null)
 					tmpValue = "NULL";
 				else
 					if(tmpValue == "")
