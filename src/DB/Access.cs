@@ -122,13 +122,7 @@ namespace ProEdit2.DB
 						addApostroph = "'";
 						if(!e.AddApostroph)
 							addApostroph = "";
-						string value = addApostroph + e.Value.Replace("'" , "''") + addApostroph;
-						if(IsParameter(e))
-						{
-							value = "?";
-							command.Parameters.AddWithValue("?", e.Value);
-						}
-						columnsSQL.Append("[" + row.Columns[i].Name + "] = " + value);
+						columnsSQL.Append("[" + row.Columns[i].Name + "] = " + ValueOrParameter(command, "?", e, addApostroph + e.Value.Replace("'" , "''") + addApostroph));
 						columnsSQL.Append(",");
 					}
 					else if(e.Parameter != null)
@@ -234,15 +228,9 @@ namespace ProEdit2.DB
 					if(!e.AddApostroph)
 						addApostroph = "";
 
-					string value = addApostroph + e.Value.Replace("'" , "''") + addApostroph;
-					if(IsParameter(e))
-					{
-						value = "?";
-						command.Parameters.AddWithValue("?", e.Value);
-					}
 					strColumns.Append("[" + row.Columns[i].Name  + "]");
 					strColumns.Append(",");
-					strValues.Append(value);
+					strValues.Append(ValueOrParameter(command, "?", e, addApostroph + e.Value.Replace("'" , "''") + addApostroph));
 					strValues.Append(",");
 				}
 				else if(e.Parameter != null)

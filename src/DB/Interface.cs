@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 using ProEdit2.Columns;
@@ -68,12 +69,19 @@ namespace ProEdit2.DB
 		}
 
 		/// <summary>
-		/// A value that a column leaves unquoted (a number) goes into the statement as a
-		/// parameter; the SQL words NULL and getdate() that the columns give stay in it.
+		/// A value that a column leaves unquoted (a number) goes into the command as the
+		/// parameter name, and the name stands in the statement; the SQL words NULL and getdate()
+		/// that the columns give, and quoted values, stay in it as sql gives them.
 		/// </summary>
-		internal static bool IsParameter(ColumnUpdateInsertEventArgs e)
+		internal static string ValueOrParameter(IDbCommand command, string name, ColumnUpdateInsertEventArgs e, string sql)
 		{
-			return !e.AddApostroph && e.Value != "NULL" && e.Value != "getdate()";
+			if(e.AddApostroph || e.Value == "NULL" || e.Value == "getdate()")
+				return sql;
+			IDbDataParameter parameter = command.CreateParameter();
+			parameter.ParameterName = name;
+			parameter.Value = e.Value;
+			command.Parameters.Add(parameter);
+			return name;
 		}
 
 		/// <summary>

@@ -93,13 +93,7 @@ namespace ProEdit2.DB
 						string app = "'";
 						if (!c.AddApostroph)
 							app = "";
-						string value = app + c.Value.Replace("'","''") + app;
-						if (IsParameter(c))
-						{
-							value = "@value" + i.ToString();
-							cmd.Parameters.AddWithValue(value, c.Value);
-						}
-						columnsSQL.Append("[" + row.Columns[i].Name + "] = " + value);
+						columnsSQL.Append("[" + row.Columns[i].Name + "] = " + ValueOrParameter(cmd, "@value" + i.ToString(), c, app + c.Value.Replace("'","''") + app));
 						columnsSQL.Append(",");
 					}
 					else if (c.Parameter != null)
@@ -189,15 +183,9 @@ namespace ProEdit2.DB
 					string app = "'";
 					if (!c.AddApostroph)
 						app = "";
-					string value = app + c.Value.Replace("'", "''") + app;
-					if (IsParameter(c))
-					{
-						value = "@value" + i.ToString();
-						cmd.Parameters.AddWithValue(value, c.Value);
-					}
 					colList.Append("[" + row.Columns[i].Name + "]");
 					colList.Append(",");
-					valList.Append(value);
+					valList.Append(ValueOrParameter(cmd, "@value" + i.ToString(), c, app + c.Value.Replace("'", "''") + app));
 					valList.Append(",");
 				}
 				else if (c.Parameter != null)

@@ -156,13 +156,7 @@ namespace ProEdit2.DB
 						string quote = "'";
 						if(!columnUpdateInsertEventarg.AddApostroph)
 							quote = "";
-						string value = quote + EscapeValue(columnUpdateInsertEventarg.Value) + quote;
-						if(IsParameter(columnUpdateInsertEventarg))
-						{
-							value = "@value" + counter.ToString();
-							cmd.Parameters.AddWithValue(value, columnUpdateInsertEventarg.Value);
-						}
-						tmp.Append("" + row.Columns[counter].Name + " = " + value);
+						tmp.Append("" + row.Columns[counter].Name + " = " + ValueOrParameter(cmd, "@value" + counter.ToString(), columnUpdateInsertEventarg, quote + EscapeValue(columnUpdateInsertEventarg.Value) + quote));
 						tmp.Append(",");
 					}
 					else if(columnUpdateInsertEventarg.Parameter != null)
@@ -261,15 +255,9 @@ namespace ProEdit2.DB
 					string quote = "'";
 					if(!columnUpdateInsertEventarg.AddApostroph)
 						quote = "";
-					string parameter = quote + EscapeValue(columnUpdateInsertEventarg.Value) + quote;
-					if(IsParameter(columnUpdateInsertEventarg))
-					{
-						parameter = "@value" + counter.ToString();
-						cmd.Parameters.AddWithValue(parameter, columnUpdateInsertEventarg.Value);
-					}
 					columnName.Append("" + row.Columns[counter].Name + "");
 					columnName.Append(",");
-					value.Append(parameter);
+					value.Append(ValueOrParameter(cmd, "@value" + counter.ToString(), columnUpdateInsertEventarg, quote + EscapeValue(columnUpdateInsertEventarg.Value) + quote));
 					value.Append(",");
 				}
 				else if(columnUpdateInsertEventarg.Parameter != null)
