@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static ProEdit2.Tests.Browser;
 
 namespace ProEdit2.Tests
 {
@@ -12,14 +13,6 @@ namespace ProEdit2.Tests
 		public ColumnTests()
 		{
 			Db.Reset();
-		}
-
-		static Browser Open(string page, string editor, string id)
-		{
-			Browser b = new Browser(page);
-			b.Get();
-			b.Event(editor, "RecordClick", "", id);
-			return b;
 		}
 
 		static int Count(string text, string part)

@@ -7,14 +7,7 @@ namespace ProEdit2.Tests
 	/// <summary>The example database, reached with the connection string of example/web.config.</summary>
 	public static class Db
 	{
-		public static string ConnectionString
-		{
-			get
-			{
-				string config = File.ReadAllText(Path.Combine(Site.Example, "web.config"));
-				return Regex.Match(config, "key=\"NfConnectionString\" value=\"MySql;([^\"]*)\"").Groups[1].Value;
-			}
-		}
+		public static readonly string ConnectionString = Regex.Match(File.ReadAllText(Path.Combine(Site.Example, "web.config")), "key=\"NfConnectionString\" value=\"MySql;([^\"]*)\"").Groups[1].Value;
 
 		/// <summary>Creates the example tables and rows anew.</summary>
 		public static void Reset()

@@ -41,9 +41,7 @@ namespace ProEdit2.Tests
 		public void EditViewKeepsAPercentageWidth()
 		{
 			Site.Get().Write("Wide.aspx", Pages.Books("", "Width=\"50%\""));
-			Browser b = new Browser("Wide.aspx");
-			b.Get();
-			Assert.Contains("border=1 Width=\"50%\" class=\"nfEdit nfMainEdit\"", b.Event("Books", "RecordClick", "", "1"));
+			Assert.Contains("border=1 Width=\"50%\" class=\"nfEdit nfMainEdit\"", Browser.Open("Wide.aspx", "Books", "1").Html);
 		}
 
 		[Fact]
@@ -137,9 +135,7 @@ namespace ProEdit2.Tests
 		[Fact]
 		public void CancelGoesBackToTheList()
 		{
-			Browser b = new Browser();
-			b.Get();
-			b.Event("Books", "RecordClick", "", "2");
+			Browser b = Browser.Open("Default.aspx", "Books", "2");
 			Assert.DoesNotContain("name=\"Books_search\"", b.Html);
 			string html = b.Post("Books", "RecordCancelClick\b2", "Books_2_title", "Not saved");
 			Assert.Contains("name=\"Books_search\"", html);

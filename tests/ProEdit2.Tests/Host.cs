@@ -13,7 +13,6 @@ namespace ProEdit2.Tests
 	[Serializable]
 	public class Reply
 	{
-		public int Status;
 		public string ContentType = "";
 		public string Headers = "";
 		public byte[] Body;
@@ -42,7 +41,7 @@ namespace ProEdit2.Tests
 		string Method, ContentType, Cookie;
 		byte[] Body;
 		MemoryStream Output = new MemoryStream();
-		internal Reply Reply = new Reply { Status = 200 };
+		internal Reply Reply = new Reply();
 		internal ManualResetEvent Done = new ManualResetEvent(false);
 
 		public Worker(string page, string query, string method, byte[] body, string contentType, string cookie) : base(page, query, TextWriter.Null)
@@ -67,8 +66,6 @@ namespace ProEdit2.Tests
 			if(index == HeaderCookie) return Cookie;
 			return base.GetKnownRequestHeader(index);
 		}
-
-		public override void SendStatus(int statusCode, string statusDescription) { Reply.Status = statusCode; }
 
 		public override void SendKnownResponseHeader(int index, string value)
 		{
@@ -152,7 +149,6 @@ namespace ProEdit2.Tests
 		public Site Site;
 		public string Page, Query, Html;
 		string Cookie;
-		public Reply Last;
 		public string FileName = "upload.png";
 
 		public Browser(string page = "Default.aspx", Site site = null)
@@ -161,15 +157,23 @@ namespace ProEdit2.Tests
 			Page = page;
 		}
 
-		Reply Send(string query, string method, byte[] body, string contentType)
+		/// <summary>Gets the page and opens a row of the editor in edit mode.</summary>
+		public static Browser Open(string page, string editor, string id)
 		{
-			Last = Site.Process(Page, query, method, body, contentType, Cookie);
-			Match cookie = Regex.Match(Last.Headers, "Set-Cookie: (ASP.NET_SessionId=[^;\\n]*)");
+			Browser b = new Browser(page);
+			b.Get();
+			b.Event(editor, "RecordClick", "", id);
+			return b;
+		}
+
+		void Send(string query, string method, byte[] body, string contentType)
+		{
+			Reply reply = Site.Process(Page, query, method, body, contentType, Cookie);
+			Match cookie = Regex.Match(reply.Headers, "Set-Cookie: (ASP.NET_SessionId=[^;\\n]*)");
 			if(cookie.Success)
 				Cookie = cookie.Groups[1].Value;
-			if(Last.ContentType.StartsWith("text/html"))
-				Html = Last.Text;
-			return Last;
+			if(reply.ContentType.StartsWith("text/html"))
+				Html = reply.Text;
 		}
 
 		public string Get(string query = "")

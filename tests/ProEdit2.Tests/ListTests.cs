@@ -75,9 +75,7 @@ namespace ProEdit2.Tests
 			b.Get();
 			Assert.Contains("><a href=\"mailto:ada@example.org\">ada@example.org</a></td>", b.Behind("Authors"));
 			Site.Get().Write("Url.aspx", Pages.Books("<varchar Name=\"description\" IsURL=\"true\"/>"));
-			b = new Browser("Url.aspx");
-			b.Get();
-			b.Event("Books", "RecordClick", "", "2");
+			b = Browser.Open("Url.aspx", "Books", "2");
 			b.Post("Books", "RecordUpdateClick\b2", "Books_2_description", "https://example.org/");
 			Assert.Equal("https://example.org/", Db.Scalar("SELECT description FROM books WHERE id = 2"));
 			Assert.Contains("><a href=\"https://example.org/\" target=\"_blank\">https://example.org/</a></td>", b.Behind("Books"));
@@ -96,9 +94,7 @@ namespace ProEdit2.Tests
 			site.Write("CacheA.aspx", Pages.Books("<varchar Name=\"title\" Title=\"Name A\"/>").Replace("<html>", cache + "<html>"));
 			site.Write("CacheB.aspx", Pages.Books("").Replace("<html>", cache + "<html>"));
 			Assert.Contains("name=\"Books_search\"", new Browser("CacheA.aspx").Get());
-			Browser b = new Browser("CacheB.aspx");
-			b.Get();
-			b.Event("Books", "RecordClick", "", "1");
+			Browser b = Browser.Open("CacheB.aspx", "Books", "1");
 			Assert.DoesNotContain("Name A", b.Behind("Books"));
 		}
 
