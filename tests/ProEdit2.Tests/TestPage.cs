@@ -16,6 +16,12 @@ namespace ProEdit2.Tests
 	{
 		string Log = "";
 
+		/// <summary>The editors on the form, taken as an array, so the form can be added to meanwhile.</summary>
+		Editor[] Editors
+		{
+			get { return Form.Controls.OfType<Editor>().ToArray(); }
+		}
+
 		/// <summary>
 		/// With ?events=1 each editor's events are logged into &lt;!--EVENTS ...--&gt;; with
 		/// ?cancel=NAME the handler of that event sets Resume false.
@@ -26,11 +32,8 @@ namespace ProEdit2.Tests
 			if(Request.QueryString["events"] == null)
 				return;
 			string cancel = Request.QueryString["cancel"];
-			foreach(Control control in Form.Controls)
+			foreach(Editor editor in Editors)
 			{
-				Editor editor = control as Editor;
-				if(editor == null)
-					continue;
 				editor.onNewRecordClick += (s, a) => { Log += "NewRecordClick,"; a.Resume = cancel != "NewRecordClick"; };
 				editor.onBeforeValidate += (s, a) => { Log += "BeforeValidate,"; };
 				editor.onBeforeUpdateInsert += (s, a) => { Log += "BeforeUpdateInsert:" + string.Join("+", a.Cast<ColumnUpdateInsertEventArgs>().Where(c => !c.Ignore).Select(c => c.Name)) + ","; };
@@ -46,18 +49,17 @@ namespace ProEdit2.Tests
 		{
 			base.Render(writer);
 			writer.Write("<!--EVENTS " + Log + "-->");
-			foreach(Control control in Form.Controls)
-				if(control is Editor && ((Editor)control).SelectableRows)
-					writer.Write("<!--SELECTED " + control.ID + ":" + string.Join(",", ((Editor)control).GetSelectedRows() ?? new string[0]) + "-->");
+			foreach(Editor editor in Editors)
+				if(editor.SelectableRows)
+					writer.Write("<!--SELECTED " + editor.ID + ":" + string.Join(",", editor.GetSelectedRows() ?? new string[0]) + "-->");
 		}
 
 		protected override void OnPreRenderComplete(EventArgs e)
 		{
 			base.OnPreRenderComplete(e);
-			foreach(Control control in new System.Collections.ArrayList(Form.Controls))
+			foreach(Editor editor in Editors)
 			{
-				Editor editor = control as Editor;
-				if(editor == null || !editor.Visible || editor.Errors.CriticalCount != 0)
+				if(!editor.Visible || editor.Errors.CriticalCount != 0)
 					continue;
 				if(editor.RequiredProEdit != null && (editor.RequiredProEdit.Mode == Modes.List || editor.RequiredProEdit.CurrentID == null))
 					continue;
